@@ -1,0 +1,25 @@
+using System;
+using System.Windows.Forms;
+
+namespace Gui
+{
+    public partial class ServiceDiscoveryDialog : Form
+    {
+        private readonly string[] _addressList;
+        public string selectedAddress = string.Empty;
+
+        public ServiceDiscoveryDialog(string[] addressList)
+        {
+            InitializeComponent();
+            _addressList = addressList;
+
+            lstServiceAddresses.Items.AddRange(_addressList);
+        }
+
+        private void lstServiceAddresses_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            selectedAddress = lstServiceAddresses.SelectedItem.ToString();
+            DialogResult = DialogResult.OK;
+        }
+    }
+}
