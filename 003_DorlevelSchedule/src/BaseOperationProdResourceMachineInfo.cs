@@ -1408,7 +1408,7 @@ namespace Dorlevel.Schedule
         /// pre-requirement list; later operations by the scheduled lots of the previous operation.
         /// In control mode failures become warnings, otherwise exceptions.
         /// </summary>
-        public void CheckPreRequrimentsFindCandidateJobUsageAndAvailableTimes(bool pIsPreReqControl, bool pAfterUnschedule)
+        public void CheckPreRequrimentsFindCandidateJobUsageAndAvailableTimes(bool pIsPreReqControl, bool pAfterUnschedule = false)
         {
             try
             {
@@ -3379,7 +3379,7 @@ namespace Dorlevel.Schedule
         }
 
         /// <summary>
-        /// Converts a lot quantity into producible quantity of this operation. Product-type
+        /// Converts a lot quantity into producible quantity of this operation. Job-type (product)
         /// pre-requirements multiply by UnitPreRequirementQuantity, e.g. 25 × 4 = 100. Other types
         /// map one to one.
         /// </summary>
@@ -3387,7 +3387,7 @@ namespace Dorlevel.Schedule
         {
             try
             {
-                if (preReq.PreReqType == TMultipleItemType.mitProduct)
+                if (preReq.PreReqType == TPreReqType.prtJob)
                 {
                     return Quantity * preReq.PreReq.UnitPreRequirementQuantity;
                 }

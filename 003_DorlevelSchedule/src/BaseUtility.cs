@@ -693,9 +693,9 @@ namespace Dorlevel.Schedule
                                 operationalDueDate = operationalDueDate.Date;
                                 operationalDueDate = operationalDueDate.AddDays(1);
                                 operationalDueDate = operationalDueDate.AddMilliseconds((-1) * totalRemainingTimesBetweenOperationsAsMilliSeconds);
-                                for (int i = job.OperationList.Count - 1; i >= 0; i-- )
+                                for (int opIdx = job.OperationList.Count - 1; opIdx >= 0; opIdx-- )
                                 {
-                                    Operation operation = job.OperationList.ElementAt(i);
+                                    Operation operation = job.OperationList.ElementAt(opIdx);
                                     BaseOperationProdResourceMachineInfo tmpOprmi = operation.siblingOprmiList.FirstOrDefault();
                                     if (tmpOprmi != null)
                                     {

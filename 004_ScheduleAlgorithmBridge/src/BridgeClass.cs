@@ -46,8 +46,10 @@ namespace ScheduleAlgorithmBridge
 
             // The caller's COM wrappers are released only after the algorithm has finished using
             // them.
-            Marshal.ReleaseComObject(ScheduleData);
-            Marshal.ReleaseComObject(ScheduleOptionList);
+            if (Marshal.IsComObject(ScheduleData))
+                Marshal.ReleaseComObject(ScheduleData);
+            if (Marshal.IsComObject(ScheduleOptionList))
+                Marshal.ReleaseComObject(ScheduleOptionList);
 
             GC.Collect();
 
@@ -134,7 +136,8 @@ namespace ScheduleAlgorithmBridge
                     scheduleAlgorithm.ScheduleOptionList = pScheduleOptionList;
                     scheduleAlgorithm.GetScheduleOptionList();
 
-                    Marshal.ReleaseComObject(pScheduleOptionList);
+                    if (Marshal.IsComObject(pScheduleOptionList))
+                        Marshal.ReleaseComObject(pScheduleOptionList);
                     GC.Collect();
                 }
             }

@@ -14,6 +14,8 @@ namespace Algorithm
     /// </summary>
     public class AlgorithmImplementation : BaseScheduleAlgorithm
     {
+        Utility utility;
+
         /// <summary>
         /// Option names are the keys read back in DoBeforeExecuteAlgorithm, so renaming one here
         /// means renaming it there too.
@@ -259,7 +261,7 @@ namespace Algorithm
                                     case global::Dorlevel.Schedule.EJobSplittingPolicy.jsDisable:
                                         done = utility.prepareOrderSelectAndScheduleOperationProdResourceMachineInfo(JobList, MachineList, PassiveMachineAndNewAvailabledatetimeDic, firstAvailableMachine, OperationProdResouceMachineInfos, false, preqProdOrderHt, itemProdOrderHt, InlineMachineDic, null);
                                         break;
-                                    case global::Dorlevel.Schedule.EJobSplittingPolicy.jsDefault:
+                                    case global::Dorlevel.Schedule.EJobSplittingPolicy.jsSplittingAuto:
                                         // The configured sort criteria are applied in order. The
                                         // first element is then the top-ranked candidate, and the
                                         // Count > 0 check guarantees it exists.
@@ -269,7 +271,7 @@ namespace Algorithm
                                         oprmi = (OperationProdResourceMachineInfo)OperationProdResouceMachineInfos.First();
                                         done = Utils.SplittingAutoScheduling(JobList, oprmi, firstAvailableMachine, preqProdOrderHt, itemProdOrderHt, oprmi.Job.PreRequirementList.Count > 0, MachineList, PassiveMachineAndNewAvailabledatetimeDic, false);
                                         break;
-                                    case global::Dorlevel.Schedule.EJobSplittingPolicy.jsOperationSimultaneously:
+                                    case global::Dorlevel.Schedule.EJobSplittingPolicy.jsSplittingToAllAlternative:
                                         OperationProdResouceMachineInfos.Sort(new BaseCustomComparer(utility.AlgorithmSortTypeList));
                                         oprmi = (OperationProdResourceMachineInfo)OperationProdResouceMachineInfos.First();
                                         // Both calls run before TardinessAsHour is read below.

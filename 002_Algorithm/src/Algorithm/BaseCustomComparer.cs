@@ -8,7 +8,7 @@ namespace Algorithm
     /// Orders scheduling candidates by a ranked list of criteria. When one criterion ties, the next
     /// in the list decides, and only when all tie is the result 0.
     /// </summary>
-    public class BaseCustomComparer
+    public class BaseCustomComparer : IComparer<BaseOperationProdResourceMachineInfo>
     {
         List<TAlgorithmSortType> fAlgorithmSortTypeList = null;
         TAlgorithmSortType fAlgorithmSortType;

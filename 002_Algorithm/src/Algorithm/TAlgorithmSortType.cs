@@ -44,6 +44,10 @@ namespace Algorithm
         /// <summary>
         /// kalan faaliyet sayısı çok olan önemlidir
         /// </summary>
-        alREMOPDESC
+        alREMOPDESC,
+        /// <summary>
+        /// kriter seçilmemiş; sıralamada teslim tarihi gibi davranır
+        /// </summary>
+        NONE
     }
 }

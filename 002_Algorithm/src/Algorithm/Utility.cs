@@ -15,6 +15,8 @@ namespace Algorithm
     /// </summary>
     public class Utility : BaseUtility
     {
+        public List<TAlgorithmSortType> AlgorithmSortTypeList { get; set; }
+
         public Utility()
         {
             // Starts empty and is filled only through AddToAlgorithmSortTypeList; the list is

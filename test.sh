@@ -1,0 +1,8 @@
+#!/usr/bin/env bash
+# Builds every project of Schedule.slnx and runs the xunit tests under Mono (Xvfb for Windows Forms).
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build Schedule.slnx -c Release -nologo -v q
+packages=$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: *//')
+xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" tests/bin/Release/Tests.dll "$@"
