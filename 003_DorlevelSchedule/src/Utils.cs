@@ -214,6 +214,72 @@ namespace Dorlevel.Schedule
 
         public static void ShowGanttChart(IScheduleData ScheduleData)
         {
+            using (Form chart = CreateGanttChart(ScheduleData))
+            {
+                chart.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// The Gantt chart window: one row per machine and one bar per schedule record of the
+        /// jobs' operations, on a time axis from the schedule's start date. A bar is labelled
+        /// with its order number and operation code and holds its record in Tag; setup bars are
+        /// orange, run bars blue.
+        /// </summary>
+        public static Form CreateGanttChart(IScheduleData ScheduleData)
+        {
+            const int rowHeight = 30;
+            const int rowLabelWidth = 80;
+            const int axisHeight = 24;
+            DateTime start = ScheduleData.StartDate;
+            List<KeyValuePair<string, IJobScheduleInfo>> records = new List<KeyValuePair<string, IJobScheduleInfo>>();
+            IJobList jobs = ScheduleData.JobList;
+            for (int j = 0; j < jobs.JobCount; j++)
+            {
+                IJob job = jobs.GetJob(j);
+                IOperationList operations = job.OperationList;
+                for (int o = 0; o < operations.OperationCount; o++)
+                {
+                    IOperation operation = operations.GetOperation(o);
+                    IJobScheduleInfoList scheduleInfos = operation.ScheduleInfoList;
+                    for (int i = 0; i < scheduleInfos.JobScheduleInfoCount; i++)
+                    {
+                        records.Add(new KeyValuePair<string, IJobScheduleInfo>(job.ProductionOrder.Number + " / " + operation.Code, scheduleInfos.GetScheduleInfo(i)));
+                    }
+                }
+            }
+            List<string> machineCodes = records.Select(r => r.Value.MachineCode).Distinct().OrderBy(c => c).ToList();
+            double minutes = Math.Max(60, records.Select(r => (r.Value.EndDate - start).TotalMinutes).DefaultIfEmpty(0).Max());
+            // Four pixels a minute, squeezed for long schedules so the chart stays within reach.
+            double pixelsPerMinute = Math.Min(4, 20000 / minutes);
+
+            Form form = new Form { Text = "Gantt", Width = 1000, Height = Math.Min(700, axisHeight + machineCodes.Count * rowHeight + 80), StartPosition = FormStartPosition.CenterScreen };
+            Panel chart = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
+            form.Controls.Add(chart);
+            int hoursPerTick = (int)Math.Ceiling(100 / pixelsPerMinute / 60);
+            for (int hour = 0; hour * 60 <= minutes; hour += hoursPerTick)
+            {
+                chart.Controls.Add(new Label { Text = start.AddHours(hour).ToString("dd.MM HH:mm"), AutoSize = true, Location = new System.Drawing.Point(rowLabelWidth + (int)(hour * 60 * pixelsPerMinute), 4) });
+            }
+            for (int row = 0; row < machineCodes.Count; row++)
+            {
+                chart.Controls.Add(new Label { Text = machineCodes[row], Location = new System.Drawing.Point(0, axisHeight + row * rowHeight), Size = new System.Drawing.Size(rowLabelWidth, rowHeight - 4) });
+            }
+            foreach (KeyValuePair<string, IJobScheduleInfo> record in records)
+            {
+                bool setup = record.Value.ScheduleInfoType == TScheduleInfoType.sitSetupTime;
+                chart.Controls.Add(new Label
+                {
+                    Text = record.Key,
+                    Tag = record.Value,
+                    BackColor = setup ? System.Drawing.Color.Orange : System.Drawing.Color.SteelBlue,
+                    ForeColor = setup ? System.Drawing.Color.Black : System.Drawing.Color.White,
+                    BorderStyle = BorderStyle.FixedSingle,
+                    Location = new System.Drawing.Point(rowLabelWidth + (int)((record.Value.StartDate - start).TotalMinutes * pixelsPerMinute), axisHeight + machineCodes.IndexOf(record.Value.MachineCode) * rowHeight),
+                    Size = new System.Drawing.Size(Math.Max(2, (int)((record.Value.EndDate - record.Value.StartDate).TotalMinutes * pixelsPerMinute)), rowHeight - 4),
+                });
+            }
+            return form;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 // Stand-in for the host program that owns the scheduling data and calls BridgeClass: each command
 // makes the call the host would make and prints what comes back.
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using ScheduleAlgorithmBridge;
@@ -15,13 +14,14 @@ namespace ScheduleHost
   ScheduleHost list <folder>
   ScheduleHost check <folder> <name>
   ScheduleHost options <folder> <name>
-  ScheduleHost run <folder> <name> <data.xml> [Option=Value ...]";
+  ScheduleHost run <folder> <name> <data.xml> [Option=Value ...]
+  ScheduleHost gantt <folder> <name> <data.xml> [Option=Value ...]";
 
         public static int Main(string[] args)
         {
             try
             {
-                Console.Out.Write(Execute(args));
+                Execute(args, Console.Out);
                 return 0;
             }
             catch (Exception ex)
@@ -35,12 +35,11 @@ namespace ScheduleHost
         }
 
         /// <summary>
-        /// Runs one command and returns what it prints.
+        /// Runs one command and prints what comes back.
         /// </summary>
-        public static string Execute(string[] args)
+        public static void Execute(string[] args, TextWriter output)
         {
             BridgeClass bridge = new BridgeClass();
-            StringWriter output = new StringWriter(CultureInfo.InvariantCulture);
             string command = args.Length > 0 ? args[0] : "";
             // The host hands over full paths.
             string folder = args.Length > 1 ? Path.GetFullPath(args[1]) : null;
@@ -72,18 +71,22 @@ namespace ScheduleHost
                     }
                 }
             }
-            else if (command == "run" && args.Length >= 4)
+            else if ((command == "run" || command == "gantt") && args.Length >= 4)
             {
                 ScheduleData data = DataSetReader.Load(args[3]);
                 int result = bridge.ExecuteAlgoritm(folder, args[2], data, ScheduleOptionList.Selected(args.Skip(4)));
                 output.WriteLine("Result: " + result);
                 WriteSchedule(data, output);
+                if (command == "gantt")
+                {
+                    output.Flush();
+                    bridge.ShowGanttChart(data);
+                }
             }
             else
             {
                 throw new ArgumentException(Usage);
             }
-            return output.ToString();
         }
 
         /// <summary>

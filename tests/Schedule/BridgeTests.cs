@@ -17,7 +17,9 @@ namespace Tests.Schedule
 
         private static string[] Lines(params string[] args)
         {
-            return Program.Execute(args).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            StringWriter output = new StringWriter();
+            Program.Execute(args, output);
+            return output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         [Fact]
