@@ -1,8 +1,6 @@
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Dorlevel.Schedule;
-using ScheduleAlgorithmBridge;
 using ScheduleDataModel;
 using ScheduleHost;
 using Xunit;
@@ -14,8 +12,7 @@ namespace Tests.Schedule
         [Fact]
         public void ChartHoldsOneBarPerRecordOnTheRowOfItsMachine()
         {
-            ScheduleData data = DataSetReader.Load(Path.Combine(BridgeTests.Folder, "sample.xml"));
-            new BridgeClass().ExecuteAlgoritm(BridgeTests.Folder, "Algorithm", data, ScheduleOptionList.Selected(new[] { "HazirlikSuresi=E" }));
+            ScheduleData data = SchedulingRuleTests.RunSample("HazirlikSuresi=E");
 
             using (Form chart = Utils.CreateGanttChart(data))
             {

@@ -33,6 +33,13 @@ namespace Tests.Schedule
             return data;
         }
 
+        internal static ScheduleData RunSample(params string[] options)
+        {
+            ScheduleData data = DataSetReader.Load(Path.Combine(BridgeTests.Folder, "sample.xml"));
+            new BridgeClass().ExecuteAlgoritm(BridgeTests.Folder, "Algorithm", data, ScheduleOptionList.Selected(options));
+            return data;
+        }
+
         private static string Job(string number, string due, string operations, string quantity = "10")
         {
             return "<Job Number=\"" + number + "\" Product=\"P\" Quantity=\"" + quantity + "\" DeliveryDate=\"" + due + "\">" + operations + "</Job>";
@@ -51,8 +58,7 @@ namespace Tests.Schedule
         [Fact]
         public void OperationsFollowTheRouteAndNoMachineHoldsTwoRecordsAtOnce()
         {
-            ScheduleData data = DataSetReader.Load(Path.Combine(BridgeTests.Folder, "sample.xml"));
-            new BridgeClass().ExecuteAlgoritm(BridgeTests.Folder, "Algorithm", data, ScheduleOptionList.Selected(new[] { "HazirlikSuresi=E", "Kaynaklar=E" }));
+            ScheduleData data = RunSample("HazirlikSuresi=E", "Kaynaklar=E");
 
             Assert.True(data.Jobs.All(j => j.IsScheduled));
             foreach (ScheduleHost.Job job in data.Jobs)
