@@ -5,12 +5,14 @@ using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Security;
+using System.Transactions;
 using System.Windows.Forms;
 using Gui;
 using Gui.Settings;
 using SharpSetup.Base;
 using SharpSetup.UI.Forms;
 using SharpSetup.UI.Forms.Modern;
+using SqlServer;
 using Xunit;
 
 namespace Tests.Gui
@@ -59,6 +61,9 @@ namespace Tests.Gui
         public void Dispose()
         {
             Wizard.Dispose();
+            // Mono's WCF leaves an ambient transaction on the thread when a service test fails to
+            // connect, and SqlClient would then enlist the next connection in it.
+            Transaction.Current = null;
         }
 
         public static T Find<T>(Control parent, string name) where T : Control
@@ -132,6 +137,25 @@ namespace Tests.Gui
                 "<configuration><appSettings>" + add("ConnectionAddr", ntfAddress) + "</appSettings></configuration>");
             MsiConnection.Instance.SetPath("ServiceFilesPath", folder);
             MsiConnection.Instance.SetPath("NtfServiceFilesPath", folder);
+        }
+    }
+
+    internal static class SqlServerStandIn
+    {
+        private static readonly Lazy<TdsServer> Server = new Lazy<TdsServer>(() =>
+        {
+            var server = new TdsServer(0, new[] { "SsoDb" });
+            server.Start();
+            return server;
+        });
+
+        /// <summary>
+        /// A connection string to a database on the stand-in SQL Server, which is started once, on
+        /// a free port of 127.0.0.1, and holds the database SsoDb.
+        /// </summary>
+        public static string ConnectionString(string database)
+        {
+            return string.Format("Data Source=127.0.0.1,{0};Initial Catalog={1};User ID=sa;Password=x", Server.Value.Port, database);
         }
     }
 }

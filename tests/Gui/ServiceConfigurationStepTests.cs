@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
+using DbSetup;
 using Gui.Settings;
 using Microsoft.Data.ConnectionUI;
 using SharpSetup.Base;
@@ -22,20 +24,21 @@ namespace Tests.Gui
             return SetupWizard.Find<T>(setup.ConfigStep, name);
         }
 
-        // No database server answers here, so every case ends with CouldNotConnectToDatabase.
+        // No database server answers at these addresses, so every case ends with
+        // CouldNotConnectToDatabase.
         [Theory]
         [InlineData(0, "", "", "", new[] { "PortNumberMustBeEntered", "DatabaseConnectionMustBeConfigured", "LoginTimeoutIntervalMustBeEntered", "CouldNotConnectToDatabase" })]
         [InlineData(0, "2023", "Data Source=localhost;Initial Catalog=Sso;Connect Timeout=1", "20", new[] { "LocalhostShouldNotBeUsedAsDbServer", "CouldNotConnectToDatabase" })]
         [InlineData(0, "2023", @"Data Source=.\SQLEXPRESS;Initial Catalog=Sso;Connect Timeout=1", "20", new[] { "LocalhostShouldNotBeUsedAsDbServer", "CouldNotConnectToDatabase" })]
-        [InlineData(0, "2023", "Data Source=HOST,1;Connect Timeout=1", "20", new[] { "PleaseSelectDatabase", "CouldNotConnectToDatabase" })]
-        [InlineData(0, "2023", "Data Source=HOST,1;Initial Catalog=Sso;Connect Timeout=1", "20", new[] { "CouldNotConnectToDatabase" })]
-        [InlineData(1, "2023", "Data Source=HOST/orcl;User Id=sso", "20", new[] { "CouldNotConnectToDatabase" })]
+        [InlineData(0, "2023", "Data Source=127.0.0.1,1;Connect Timeout=1", "20", new[] { "PleaseSelectDatabase", "CouldNotConnectToDatabase" })]
+        [InlineData(0, "2023", "Data Source=127.0.0.1,1;Initial Catalog=Sso;Connect Timeout=1", "20", new[] { "CouldNotConnectToDatabase" })]
+        [InlineData(1, "2023", "Data Source=127.0.0.1/orcl;User Id=sso", "20", new[] { "CouldNotConnectToDatabase" })]
         public void NextReportsEachValidationErrorAndStays(int dbType, string port, string connectionString, string loginTimeout, string[] errors)
         {
             setup.Wizard.NextStep();
             Find<ComboBox>("ddlDbType").SelectedIndex = dbType;
             Find<TextBox>("txtPort").Text = port;
-            Find<TextBox>("txtConnectionString").Text = connectionString.Replace("HOST", Environment.MachineName);
+            Find<TextBox>("txtConnectionString").Text = connectionString;
             Find<TextBox>("txtLoginTimeOutInterval").Text = loginTimeout;
 
             Assert.Equal(new[] { Texts.Of(errors) }, Modal.Answer(setup.Wizard.NextStep));
@@ -92,6 +95,36 @@ namespace Tests.Gui
             Assert.Equal(dbType, Find<ComboBox>("ddlDbType").SelectedIndex);
             Assert.Equal(expected ?? string.Empty, Find<TextBox>("txtConnectionString").Text);
             Assert.Equal(expected ?? "connstr", MsiConnection.Instance.GetProperty("CONNECTIONSTRING"));
+        }
+
+        // The stand-in SQL Server holds SsoDb. The picker offers a new database the server's
+        // collation and Turkish_CI_AS, and the second is picked.
+        [Theory]
+        [InlineData("SsoDb", false, "")]
+        [InlineData("NewDb", true, "COLLATE Turkish_CI_AS")]
+        public void AReachableServerPassesAndANewDatabaseGetsTheCollationPicked(string database, bool picker, string collation)
+        {
+            var connectionString = SqlServerStandIn.ConnectionString(database);
+            Assert.Equal(!picker, new SqlServerOperations(connectionString).CheckDorlevelDb());
+            setup.Wizard.NextStep();
+            Modal.Answer(Find<Button>("btnConnString").PerformClick, form =>
+            {
+                var dialog = (DataConnectionDialog)form;
+                dialog.ConnectionString = connectionString;
+                dialog.SelectedDataSource = DataSource.SqlDataSource;
+                dialog.DialogResult = DialogResult.OK;
+            });
+            var collations = Find<ComboBox>("cmbCollation");
+            Assert.Equal(picker, collations.Visible);
+            if (picker)
+            {
+                Assert.Equal(new[] { "SQL_Latin1_General_CP1_CI_AS", "Turkish_CI_AS" }, collations.Items.Cast<string>());
+                collations.SelectedIndex = 1;
+            }
+
+            Assert.Empty(Modal.Answer(setup.Wizard.NextStep));
+            Assert.Equal("Ready", setup.Wizard.CurrentStep.Name);
+            Assert.Equal(collation, setup.Wizard.GetVariable<string>("collation"));
         }
     }
 }

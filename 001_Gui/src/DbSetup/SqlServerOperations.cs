@@ -12,11 +12,21 @@ namespace DbSetup
             _connectionString = connectionString;
         }
 
+        /// <summary>
+        /// A connection string that names a database is tested through the server's master
+        /// database, as CheckDorlevelDb and GetCollation ask the server, so that a database that
+        /// does not exist yet, which setup creates, passes too.
+        /// </summary>
         public bool TestConnection()
         {
             try
             {
-                using (var connection = new SqlConnection(_connectionString))
+                var builder = new SqlConnectionStringBuilder(_connectionString);
+                if (!string.IsNullOrEmpty(builder.InitialCatalog))
+                {
+                    builder.InitialCatalog = "master";
+                }
+                using (var connection = new SqlConnection(builder.ConnectionString))
                 {
                     connection.Open();
                     return true;

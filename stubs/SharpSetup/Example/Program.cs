@@ -1,5 +1,7 @@
 // Stand-in for the setup program built on SharpSetup: sets the installer session up as the
 // installer would, then shows the wizard with the two service steps of 001_Gui.
+// When the wizard closes it prints the installer properties the steps set and the wizard variable
+// collation, one per line.
 // Arguments, all optional: mode (Install, Maintenance, UpdateContinue; default Install),
 // ssoServiceFeature's state (None, Unchanged, Local; default Local), the SSO service's files path
 // and the notification service's files path (default: the current folder).
@@ -34,6 +36,13 @@ namespace SetupExample
             wizard.AddStep(new Gui.ServiceConfigurationStep());
             wizard.Start();
             Application.Run(wizard);
+
+            // The values the installer goes on to use, as the steps left them.
+            foreach (var name in new[] { "SSOSERVICEURL", "DBTYPE", "PORT", "CHECKEXPIREDLOGINTIME", "CONNECTIONSTRING", "ENCRYPTEDCONNECTIONSTRING" })
+            {
+                Console.WriteLine("{0}={1}", name, msi.GetProperty(name));
+            }
+            Console.WriteLine("collation={0}", wizard.GetVariable<string>("collation"));
         }
     }
 }
