@@ -284,8 +284,9 @@ namespace SqlServer
             {
                 return null;
             }
+            var value = Encoding.Unicode.GetString(data, position, length);
             position += length;
-            return Encoding.Unicode.GetString(data, position - length, length);
+            return value;
         }
 
         /// <summary>

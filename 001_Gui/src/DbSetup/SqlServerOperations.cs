@@ -13,20 +13,25 @@ namespace DbSetup
         }
 
         /// <summary>
-        /// A connection string that names a database is tested through the server's master
-        /// database, as CheckDorlevelDb and GetCollation ask the server, so that a database that
-        /// does not exist yet, which setup creates, passes too.
+        /// The connection string with master in place of the database it names. The server is
+        /// tested and asked through master, so that a database that does not exist yet, which
+        /// setup creates, passes too. A string without a database is kept as it is.
         /// </summary>
+        private string MasterConnectionString()
+        {
+            var builder = new SqlConnectionStringBuilder(_connectionString);
+            if (!string.IsNullOrEmpty(builder.InitialCatalog))
+            {
+                builder.InitialCatalog = "master";
+            }
+            return builder.ConnectionString;
+        }
+
         public bool TestConnection()
         {
             try
             {
-                var builder = new SqlConnectionStringBuilder(_connectionString);
-                if (!string.IsNullOrEmpty(builder.InitialCatalog))
-                {
-                    builder.InitialCatalog = "master";
-                }
-                using (var connection = new SqlConnection(builder.ConnectionString))
+                using (var connection = new SqlConnection(MasterConnectionString()))
                 {
                     connection.Open();
                     return true;
@@ -46,10 +51,8 @@ namespace DbSetup
         /// </summary>
         public bool CheckDorlevelDb()
         {
-            var builder = new SqlConnectionStringBuilder(_connectionString);
-            var database = builder.InitialCatalog;
-            builder.InitialCatalog = "master";
-            using (var connection = new SqlConnection(builder.ConnectionString))
+            var database = new SqlConnectionStringBuilder(_connectionString).InitialCatalog;
+            using (var connection = new SqlConnection(MasterConnectionString()))
             using (var command = new SqlCommand("SELECT COUNT(*) FROM sys.databases WHERE name = @name", connection))
             {
                 command.Parameters.AddWithValue("@name", database);
@@ -70,8 +73,7 @@ namespace DbSetup
         /// </summary>
         public string GetCollation()
         {
-            var builder = new SqlConnectionStringBuilder(_connectionString) { InitialCatalog = "master" };
-            using (var connection = new SqlConnection(builder.ConnectionString))
+            using (var connection = new SqlConnection(MasterConnectionString()))
             using (var command = new SqlCommand("SELECT CONVERT(nvarchar(128), SERVERPROPERTY('Collation'))", connection))
             {
                 connection.Open();
