@@ -16,7 +16,7 @@ namespace Tests.Gui
                 setup.Wizard.NextStep();
                 Assert.Same(setup.AddressStep, setup.Wizard.CurrentStep);
                 // Nothing listens on port 1, so the service test fails and the step stays.
-                var address = Environment.MachineName + ":1/DorlevelSsoService";
+                var address = "127.0.0.1:1/DorlevelSsoService";
                 SetupWizard.Find<TextBox>(setup.AddressStep, "txtSsoServiceUrl").Text = address;
 
                 Assert.Equal(new[] { Texts.Of("ServiceTestFailed") }, Modal.Answer(setup.Wizard.NextStep));
