@@ -118,6 +118,7 @@ namespace Gui
                     {
                         txtSsoServiceUrl.Text = dlg.selectedAddress;
                     }
+                    dlg.Dispose();
                 }
             }
             else

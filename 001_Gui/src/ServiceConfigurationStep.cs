@@ -71,6 +71,8 @@ namespace Gui
             var dbExists = databaseOps.CheckDorlevelDb();
             if (dbExists)
             {
+                lblCollation.Visible = false;
+                cmbCollation.Visible = false;
                 return;
             }
             lblCollation.Visible = true;
@@ -219,8 +221,8 @@ namespace Gui
             if (connStrBuilder.ContainsKey("password"))
             {
                 connStrBuilder.Remove("password");
-                SettingsHelper.SsoAppSettings.DisplayConnectionString = connStrBuilder.ConnectionString;
             }
+            SettingsHelper.SsoAppSettings.DisplayConnectionString = connStrBuilder.ConnectionString;
             // An empty value means no collation was chosen, and CheckCollation then selects the
             // first item.
             Wizard.SetVariable<string>("collation", cmbCollation.Visible ? string.Format("COLLATE {0}", cmbCollation.SelectedItem) : string.Empty);

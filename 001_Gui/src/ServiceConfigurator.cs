@@ -14,6 +14,8 @@ namespace Gui
             if (channelFactory == null ||
                    (channelFactory.State != CommunicationState.Created && channelFactory.State != CommunicationState.Opened))
             {
+                if (channelFactory != null)
+                    channelFactory.Abort();
                 NetTcpBinding binding = new NetTcpBinding(SecurityMode.None)
                 {
                     Security = { Message = { ClientCredentialType = MessageCredentialType.UserName } },
@@ -40,6 +42,8 @@ namespace Gui
             if (channelFactory == null ||
                    (channelFactory.State != CommunicationState.Created && channelFactory.State != CommunicationState.Opened))
             {
+                if (channelFactory != null)
+                    channelFactory.Abort();
                 var callbackHandler = new NtfCallbackHandler();
 
                 NetTcpBinding binding = new NetTcpBinding(SecurityMode.None)
@@ -70,6 +74,8 @@ namespace Gui
             if (channelFactory == null ||
                    (channelFactory.State != CommunicationState.Created && channelFactory.State != CommunicationState.Opened))
             {
+                if (channelFactory != null)
+                    channelFactory.Abort();
                 NetTcpBinding binding = new NetTcpBinding(SecurityMode.None)
                 {
                     Security = { Message = { ClientCredentialType = MessageCredentialType.UserName } },

@@ -29,14 +29,33 @@ namespace Gui
 
         public static string CheckNtfService()
         {
-            return GetNtfChannelFactory().CreateChannel().Ping();
+            var channelFactory = GetNtfChannelFactory();
+            try
+            {
+                var result = channelFactory.CreateChannel().Ping();
+                channelFactory.Close();
+                return result;
+            }
+            catch (Exception)
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public static string[] FindSsoService()
         {
             DiscoveryClient client = new DiscoveryClient(new UdpDiscoveryEndpoint());
             System.Collections.ObjectModel.Collection<EndpointDiscoveryMetadata> endpointDiscoveryMetadataCollection;
-            endpointDiscoveryMetadataCollection = client.Find(new FindCriteria(typeof(ISsoServiceImpl))).Endpoints;
+            try
+            {
+                endpointDiscoveryMetadataCollection = client.Find(new FindCriteria(typeof(ISsoServiceImpl))).Endpoints;
+            }
+            catch (Exception)
+            {
+                ((ICommunicationObject)client).Abort();
+                throw;
+            }
             client.Close();
             if (endpointDiscoveryMetadataCollection.Count == 0) return null;
             var addresses = (from t in endpointDiscoveryMetadataCollection
@@ -50,7 +69,15 @@ namespace Gui
         {
             DiscoveryClient client = new DiscoveryClient(new UdpDiscoveryEndpoint());
             System.Collections.ObjectModel.Collection<EndpointDiscoveryMetadata> endpointDiscoveryMetadataCollection;
-            endpointDiscoveryMetadataCollection = client.Find(new FindCriteria(typeof(INNtfService))).Endpoints;
+            try
+            {
+                endpointDiscoveryMetadataCollection = client.Find(new FindCriteria(typeof(INNtfService))).Endpoints;
+            }
+            catch (Exception)
+            {
+                ((ICommunicationObject)client).Abort();
+                throw;
+            }
             client.Close();
             if (endpointDiscoveryMetadataCollection.Count == 0) return null;
             var addresses = (from t in endpointDiscoveryMetadataCollection
@@ -59,6 +86,10 @@ namespace Gui
         }
         public static void ResetChannelFactory()
         {
+            if (_channelFactory != null)
+            {
+                _channelFactory.Abort();
+            }
             _channelFactory = null;
         }
 
@@ -158,6 +189,7 @@ namespace Gui
             catch (TimeoutException)
             {
                 proxy.Abort();
+                throw;
             }
             catch (Exception)
             {
