@@ -158,8 +158,8 @@ namespace Algorithm
                     BaseUtility.RangeDayCount = 365;
                     BaseUtility.EndlessLoopDayRange = global::Dorlevel.Schedule.Utils.GetEndLessLoopDayRange(ScheduleData);
                     // The process id in the file name keeps log files from concurrent runs apart.
-                    Utils.SchedulingLogFilePath = "C:\\Temp\\Cizelgeleme_" + Process.GetCurrentProcess().Id + "_" + DateTime.Now.ToString("dd/MM/yyyy_HH.mm.ss") + ".txt";
-                    Utils.SchedulingPreReqLogFilePath = "C:\\Temp\\Cizelgeleme_OnIhtiyac_" + Process.GetCurrentProcess().Id + "_" + DateTime.Now.ToString("dd/MM/yyyy_HH.mm.ss") + ".txt";
+                    Utils.SchedulingLogFilePath = "C:\\Temp\\Cizelgeleme_" + Process.GetCurrentProcess().Id + "_" + DateTime.Now.ToString("dd.MM.yyyy_HH.mm.ss") + ".txt";
+                    Utils.SchedulingPreReqLogFilePath = "C:\\Temp\\Cizelgeleme_OnIhtiyac_" + Process.GetCurrentProcess().Id + "_" + DateTime.Now.ToString("dd.MM.yyyy_HH.mm.ss") + ".txt";
                 }
                 catch (Exception exc)
                 {
