@@ -31,27 +31,32 @@ namespace ScheduleAlgorithmBridge
         {
             string path = GetFullPath(SearchDirectory, AlgorithmName);
 
-            // Only types whose direct base is BaseScheduleAlgorithm match, not deeper subclasses;
-            // the first match runs and the loop stops.
-            foreach (Type type in GetLoadedAlgorithmAssembly(path).GetTypes().Where(p => p.BaseType == typeof(BaseScheduleAlgorithm)))
+            try
             {
-                IScheduleAlgorithm scheduleAlgorithm = Activator.CreateInstance(type) as IScheduleAlgorithm;
+                // Only types whose direct base is BaseScheduleAlgorithm match, not deeper subclasses;
+                // the first match runs and the loop stops.
+                foreach (Type type in GetLoadedAlgorithmAssembly(path).GetTypes().Where(p => p.BaseType == typeof(BaseScheduleAlgorithm)))
+                {
+                    IScheduleAlgorithm scheduleAlgorithm = Activator.CreateInstance(type) as IScheduleAlgorithm;
 
-                scheduleAlgorithm.ScheduleData = ScheduleData;
-                scheduleAlgorithm.ScheduleOptionList = ScheduleOptionList;
-                scheduleAlgorithm.ExecuteAlgorithm();
+                    scheduleAlgorithm.ScheduleData = ScheduleData;
+                    scheduleAlgorithm.ScheduleOptionList = ScheduleOptionList;
+                    scheduleAlgorithm.ExecuteAlgorithm();
 
-                break;
+                    break;
+                }
             }
+            finally
+            {
+                // The caller's COM wrappers are released only after the algorithm has finished using
+                // them, also when it fails.
+                if (Marshal.IsComObject(ScheduleData))
+                    Marshal.ReleaseComObject(ScheduleData);
+                if (Marshal.IsComObject(ScheduleOptionList))
+                    Marshal.ReleaseComObject(ScheduleOptionList);
 
-            // The caller's COM wrappers are released only after the algorithm has finished using
-            // them.
-            if (Marshal.IsComObject(ScheduleData))
-                Marshal.ReleaseComObject(ScheduleData);
-            if (Marshal.IsComObject(ScheduleOptionList))
-                Marshal.ReleaseComObject(ScheduleOptionList);
-
-            GC.Collect();
+                GC.Collect();
+            }
 
             // Returns 1 whenever no exception escapes, including when no algorithm type was found
             // and nothing ran.
@@ -112,9 +117,9 @@ namespace ScheduleAlgorithmBridge
 
                 if (isTypeOfBaseSchedulealgorithm(uri.LocalPath))
                 {
-                    string varName = uri.Segments[uri.Segments.Length - 1];
-                    // Replace is case-sensitive, so a name ending in ".DLL" keeps its extension.
-                    varName = varName.Replace(".dll", string.Empty);
+                    string varName = Uri.UnescapeDataString(uri.Segments[uri.Segments.Length - 1]);
+                    // The extension is dropped in any case, so "Foo.DLL" gives "Foo".
+                    varName = Path.GetFileNameWithoutExtension(varName);
                     algorithmList.Add(varName);
                 }
             }
@@ -139,12 +144,14 @@ namespace ScheduleAlgorithmBridge
                     if (Marshal.IsComObject(pScheduleOptionList))
                         Marshal.ReleaseComObject(pScheduleOptionList);
                     GC.Collect();
+                    break;
                 }
             }
             catch (Exception ex)
             {
-                // Errors go to the user as a stack trace and are not returned to the COM caller.
-                Utils.ShowMessage(ex.StackTrace);
+                // Errors go to the user with their message and stack trace, then to the COM caller.
+                Utils.ShowMessage(ex.Message + Environment.NewLine + ex.StackTrace);
+                throw;
             }
 
         }
