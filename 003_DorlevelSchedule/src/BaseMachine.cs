@@ -324,7 +324,7 @@ namespace Dorlevel.Schedule
                                 BaseOperationProdResourceMachineInfo NewOPRMI = YeniOprmiOlustur(pJobItem, pOperationItem, new BaseMachineClass(Machine, 1), ScheduleData, StartTime, this);
                                 foreach (var prodItem in OPRMI.ProdResourceItems)
                                 {
-                                    NewOPRMI.AddToProdResourceItems(prodItem);
+                                    NewOPRMI.AddToProdResourceItems(new ProdResourceClass(prodItem.ProdResource, prodItem.RequiredProdResourceCount, prodItem.Priority, prodItem.SetNo));
                                     NewOPRMI.MachineItem.Priority = prodItem.Priority;
                                 }
                                 foreach (var pr in lst)
@@ -333,7 +333,7 @@ namespace Dorlevel.Schedule
                                     if (opri != null)
                                         opri.RequiredProdResourceCount++;
                                     else
-                                        NewOPRMI.AddToProdResourceItems(pr);
+                                        NewOPRMI.AddToProdResourceItems(new ProdResourceClass(pr.ProdResource, pr.RequiredProdResourceCount, pr.Priority, pr.SetNo));
 
                                     NewOPRMI.MachineItem.Priority = pr.Priority;
                                 }

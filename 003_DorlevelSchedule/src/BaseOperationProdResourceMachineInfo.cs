@@ -937,8 +937,8 @@ namespace Dorlevel.Schedule
         /// resource are free together. It takes the next machine slot and narrows it resource by
         /// resource. If a resource's next slot starts at or after the machine slot end, the search
         /// restarts from that resource start. It gives up once the restart point passes BaseTime
-        /// plus EndlessLoopDayRange days. With no machine list or no next slot, a zero-length slot
-        /// at BaseTime is returned.
+        /// plus EndlessLoopDayRange days. With no machine list a zero-length slot at BaseTime is
+        /// returned, and with no next machine slot null.
         /// </summary>
         public AvailableTimeClass IntersectAvailableTimeOfMachineAndProdResources(DateTime BaseTime, TScheduleInfoType ScheduleInfoType)
         {
@@ -1006,10 +1006,14 @@ namespace Dorlevel.Schedule
                                         }
                                         // Start is narrowed to the later of the two starts.
                                         AvailableTime.StartTime = AvailableTime.StartTime > prItemAvalableTime.StartTime ? AvailableTime.StartTime : prItemAvalableTime.StartTime;
-                                        AvailableTime.EndTime = AvailableTime.EndTime < prItemAvalableTime.EndTime ? atlItem.EndTime : prItemAvalableTime.EndTime;
+                                        AvailableTime.EndTime = AvailableTime.EndTime < prItemAvalableTime.EndTime ? AvailableTime.EndTime : prItemAvalableTime.EndTime;
                                     }
                                 }
                             }
+                        }
+                        else
+                        {
+                            return null;
                         }
                     }
 
@@ -2653,6 +2657,7 @@ namespace Dorlevel.Schedule
                 {
                     retryFlag = false;
                     forFirstTimeFlag = true;
+                    forFirstPartOfContinuousFlag = true;
                     double tmpQuantity = this.ProductionOperationQuantity;
                     Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic = new Dictionary<PreRequirementInfo, List<CandidateUsageClass>>();
                     ClonePreReqCadideJobUsageDic(preReqCandidaJobUsageDic, preReqCandidaJobUsageDic_);
@@ -2746,8 +2751,9 @@ namespace Dorlevel.Schedule
                         }
                         InteminglingFlag = false;
                         AvailableTimeItemsTmp = FindIntersectAvailableTimesOfRuntime(RunTimeAsMilliSecond_, ProducibleQuantity, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSchedule, forFirstPartOfContinuousFlag);
-                        // Cleared after the first placement attempt, even one that overlapped.
-                        forFirstPartOfContinuousFlag = false;
+                        // Cleared once a chunk is kept. An overlapping attempt is discarded below, so
+                        // the placement starts again with the first part.
+                        forFirstPartOfContinuousFlag = InteminglingFlag;
                         if (InteminglingFlag == false)
                         {
                             if (forFirstTimeFlag == true)
@@ -2918,7 +2924,7 @@ namespace Dorlevel.Schedule
                     var lastAvailableTime = tmpAvailableTimeItems.Last();
                     ISubcontractorLogistic prevLogistic = BaseUtility.PrevDepartureSubContractorLogisticBeforeTime(this.AvailableMachine.SampleMachine, firstAvailableTime.StartTime);
                     DateTime prevDeparture = BaseUtility.GetDateFromSubContractorLogisticBeforeTime(prevLogistic, firstAvailableTime.StartTime);
-                    DateTime firstArrival = BaseUtility.GetDateFromSubContractorLogisticAfterTime(prevLogistic.ReverseSubcontractorLogisticList.GetSubcontractorLogistic(0), prevDeparture);
+                    DateTime firstArrival = BaseUtility.GetDateFromSubContractorLogisticAfterTime(prevLogistic != null ? prevLogistic.ReverseSubcontractorLogisticList.GetSubcontractorLogistic(0) : null, prevDeparture);
                     DateTime lastArrival = lastAvailableTime.EndTime;
                     if (DateTime.Compare(lastAvailableTime.EndTime, firstArrival) == 1)
                     {
@@ -2987,8 +2993,9 @@ namespace Dorlevel.Schedule
 
         /// <summary>
         /// Infinite-capacity subcontractor, with no setup. With machine RunTime 0, each chunk lasts
-        /// from BaseTime to the arrival that belongs to the next departure. Otherwise chunks last
-        /// their run time. A chunk with no run time consumes its quantity without any slot.
+        /// from BaseTime to the arrival that belongs to the next departure; with no such arrival it
+        /// has no run time. Otherwise chunks last their run time. A chunk with no run time consumes
+        /// its quantity without any slot.
         /// </summary>
         private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForInfinitySubcontractor(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic_)
         {
@@ -3034,8 +3041,9 @@ namespace Dorlevel.Schedule
                             if (this.MachineItem.Machine.InfinityCapacity && this.MachineItem.Machine.RunTime == 0)
                             {
                                 ISubcontractorLogisticList nextSubcontractorLogisticList;
-                                nextSubcontractorLogisticList = BaseUtility.NextDepartureSubContractorLogisticAfterTime(this.MachineItem.Machine, BaseTime).ReverseSubcontractorLogisticList;
-                                if (nextSubcontractorLogisticList.SubcontractorLogisticCount > 0)
+                                ISubcontractorLogistic nextDeparture = BaseUtility.NextDepartureSubContractorLogisticAfterTime(this.MachineItem.Machine, BaseTime);
+                                nextSubcontractorLogisticList = nextDeparture != null ? nextDeparture.ReverseSubcontractorLogisticList : null;
+                                if (nextSubcontractorLogisticList != null && nextSubcontractorLogisticList.SubcontractorLogisticCount > 0)
                                 {
                                     DateTime EndTime2 = BaseUtility.GetDateFromSubContractorLogisticAfterTime(nextSubcontractorLogisticList.GetSubcontractorLogistic(0), BaseTime);
                                     List<AvailableTimeClass> AvailableTimeItemsTmp = this.IntersectAvailableTimeOfMachineAndProdResourcesForSubContractorWithEndTime(ref BaseTime, EndTime2, ProducibleQuantity, TScheduleInfoType.sitSchedule);
@@ -3065,6 +3073,10 @@ namespace Dorlevel.Schedule
                                     {
                                         throw new BaseAlgorithmException("Makine ve kaynaklar için ortak uygun zaman bulunamadı", "FindCandidateJobUsageAndAvailableTimesForInfinitySubcontractor");
                                     }
+                                }
+                                else
+                                {
+                                    tmpQuantity -= ProducibleQuantity;
                                 }
                             }
                             else
@@ -3544,7 +3556,7 @@ namespace Dorlevel.Schedule
         {
             try
             {
-                if (this.Operation.IsScheduled)
+                if (!this.Operation.IsScheduled && !this.AvailableMachine.OperationProdResourceMachineInfos.Contains(this))
                 {
                     this.AvailableMachine.OperationProdResourceMachineInfos.Add(this);
                 }

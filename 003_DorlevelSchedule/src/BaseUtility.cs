@@ -790,6 +790,7 @@ namespace Dorlevel.Schedule
             {
                 foreach (BaseOperationProdResourceMachineInfo oprmi in foundMachine.OperationProdResourceMachineInfos.Where(x => x.OperationItem == operation).ToList())
                 {
+                    foundMachine.OperationProdResourceMachineInfos.Remove(oprmi);
                     foundMachine.FixOperationProdResourceMachineInfos.Remove(oprmi);
                     foundMachine.ScheduledOperationProdResourceMachineInfos.Remove(oprmi);
                 }
@@ -1094,7 +1095,7 @@ namespace Dorlevel.Schedule
                                                         break;
                                                     }
                                                     avt = tmpMac.Key.AvailableTimeList.GetNextAvailableTimeAfterTime(jsi.EndDate);
-                                                    tmpOpPassive = tmpMac.Key.SampleMachine.OperationAfterTime(avt.StartTime);
+                                                    tmpOpPassive = avt != null ? tmpMac.Key.SampleMachine.OperationAfterTime(avt.StartTime) : null;
                                                 }
                                                 if (avt != null)
                                                 {
@@ -1137,7 +1138,7 @@ namespace Dorlevel.Schedule
                                                     if (jsi != null)
                                                     {
                                                         avt = tmpMac.AvailableTimeList.GetNextAvailableTimeAfterTime(jsi.EndDate);
-                                                        tmpOpPassive = tmpMac.SampleMachine.OperationAfterTime(avt.StartTime);
+                                                        tmpOpPassive = avt != null ? tmpMac.SampleMachine.OperationAfterTime(avt.StartTime) : null;
                                                     }
                                                     else
                                                     {
@@ -1659,9 +1660,9 @@ namespace Dorlevel.Schedule
         private static DateTime GetPrevDateOfSubContractor(IMachine pMachine, IAvailableTimeList pAvailableTimeList, DateTime pDate, ISubcontractorLogistic preSubContractorLogistic)
         {
             DateTime resultDate = pDate;
-            resultDate = GetDateFromSubContractorLogisticAfterTime(preSubContractorLogistic, pDate);
-            IAvailableTime avt = pAvailableTimeList.GetNextAvailableTimeAfterTime(resultDate);
-            return avt != null ? avt.StartTime : resultDate;
+            resultDate = GetDateFromSubContractorLogisticBeforeTime(preSubContractorLogistic, pDate);
+            IAvailableTime avt = pAvailableTimeList.GetPrevAvailableTimeBeforeTime(resultDate);
+            return avt != null ? avt.EndTime : resultDate;
         }
 
         /// <summary>
@@ -1694,7 +1695,7 @@ namespace Dorlevel.Schedule
             }
             // WeekIndex moves the result by whole weeks. Example: Wednesday 15:00 with an entry
             // Wednesday 09:00, week 1, gives Wednesday 09:00 seven days later.
-            return tmpResultDate.AddDays(nextDepartureSubContractorLogistic.WeekIndex * 7);
+            return nextDepartureSubContractorLogistic != null ? tmpResultDate.AddDays(nextDepartureSubContractorLogistic.WeekIndex * 7) : tmpResultDate;
         }
 
         public static DateTime GetDateFromSubContractorLogisticBeforeTime(ISubcontractorLogistic prevDepartureSubContractorLogistic, DateTime pDate)
@@ -1712,7 +1713,7 @@ namespace Dorlevel.Schedule
             {
                 tmpResultDate = resultDatetmp.AddDays(-7);
             }
-            return tmpResultDate.AddDays(prevDepartureSubContractorLogistic.WeekIndex * 7);
+            return prevDepartureSubContractorLogistic != null ? tmpResultDate.AddDays(prevDepartureSubContractorLogistic.WeekIndex * 7) : tmpResultDate;
         }
 
         /// <summary>

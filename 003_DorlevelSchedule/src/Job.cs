@@ -222,7 +222,11 @@ namespace Dorlevel.Schedule
             }
             catch (Exception e)
             {
-                throw new BaseAlgorithmException(ProductionOrder.Number + " işemri numaralı işin ön ihtiyaç ve bu ön ihtiyacını karşılayacak aday işler listesi oluşturma işleminde hata", "PreparePreRequirementList", e);
+                if (ProductionOrder != null)
+                {
+                    throw new BaseAlgorithmException(ProductionOrder.Number + " işemri numaralı işin ön ihtiyaç ve bu ön ihtiyacını karşılayacak aday işler listesi oluşturma işleminde hata", "PreparePreRequirementList", e);
+                }
+                throw new BaseAlgorithmException("İşin ön ihtiyaç ve bu ön ihtiyacını karşılayacak aday işler listesi oluşturma işleminde hata", "PreparePreRequirementList", e);
             }
         }
 

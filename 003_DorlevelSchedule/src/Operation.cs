@@ -267,8 +267,8 @@ namespace Dorlevel.Schedule
             AddUsedDic(key, this.UsedItemCodeAndRefCount);
         }
         /// <summary>
-        /// A new document entry starts at UsedDocumentRef.Count 0 and each later add raises it by
-        /// 1, so two adds give Count 1. AddUsedDic starts at 1 instead.
+        /// A new document entry starts at UsedDocumentRef.Count 1 and each later add raises it by
+        /// 1, so two adds give Count 2, as AddUsedDic does.
         /// </summary>
         internal void AddUsedDocument(IDocument iDoc)
         {
@@ -342,7 +342,7 @@ namespace Dorlevel.Schedule
     }
 
     /// <summary>
-    /// Count starts at 0 on creation; see AddUsedDocument.
+    /// Count starts at 1 on creation, for the add that creates the entry; see AddUsedDocument.
     /// </summary>
     public class UsedDocumentRef
     {
@@ -351,7 +351,7 @@ namespace Dorlevel.Schedule
         public UsedDocumentRef(IDocument pDocument)
         {
             this.Document = pDocument;
-            this.Count = 0;
+            this.Count = 1;
         }
     }
 

@@ -1139,7 +1139,8 @@ namespace Dorlevel.Schedule
                 // Runs until the scheduled total reaches QuantityToSchedule within
                 // cnsCompareEpsilonValue. Each pass does one of three things: schedules on the
                 // current machine, moves to another sibling, or hands the rest to the spread,
-                // which adds the quantity it placed to scheduledQuantity.
+                // which adds the quantity it placed to scheduledQuantity. A spread that places
+                // nothing throws, as every later pass would repeat it.
                 while (Utils.CompareValue(remainingQuantity - scheduledQuantity, 0, cnsCompareEpsilonValue) == 1)
                 {
 
@@ -1460,7 +1461,7 @@ namespace Dorlevel.Schedule
                                     Dictionary<string, List<BaseOperationProdResourceMachineInfo>> pMachineAndOprmiListDic =
                                                         alternativeOprmiListToClear.GroupBy(x => x.MachineItem.Machine.Code)
                                                                                     .ToDictionary(x => x.Key, x => x.ToList());
-                                    scheduledQuantity += Utils.SplittingToAllAlternativeScheduling(JobList,
+                                    double spreadQuantity = Utils.SplittingToAllAlternativeScheduling(JobList,
                                                                                                    pMachineAndOprmiListDic,
                                                                              ScheduledOprmiList,
                                                                              remainingQuantity - scheduledQuantity,
@@ -1468,6 +1469,13 @@ namespace Dorlevel.Schedule
                                                                              preqProdOrderHt, itemProdOrderHt,
                                                                              MachineList, PassiveMachineAndNewAvailabledatetimeDic,
                                                                              forScheduledandNotFinished);
+                                    // Nothing placed means no sibling has an open window left,
+                                    // and the next pass would repeat this one.
+                                    if (Utils.CompareValue(spreadQuantity, 0, cnsCompareEpsilonValue) == 0)
+                                    {
+                                        throw new BaseAlgorithmException("Kalan miktarın çizelgelenebileceği uygun zaman alternatif makinelerde bulunamamıştır", "SplittingAutoScheduling");
+                                    }
+                                    scheduledQuantity += spreadQuantity;
                                 }
                                 catch (Exception ex)
                                 {
@@ -1521,7 +1529,7 @@ namespace Dorlevel.Schedule
                                 Dictionary<string, List<BaseOperationProdResourceMachineInfo>> pMachineAndOprmiListDic =
                                                     alternativeOprmiListToClear.GroupBy(x => x.MachineItem.Machine.Code)
                                                                                 .ToDictionary(x => x.Key, x => x.ToList());
-                                scheduledQuantity += Utils.SplittingToAllAlternativeScheduling(JobList,
+                                double spreadQuantity = Utils.SplittingToAllAlternativeScheduling(JobList,
                                                                                                pMachineAndOprmiListDic,
                                                                          ScheduledOprmiList,
                                                                          remainingQuantity - scheduledQuantity,
@@ -1529,6 +1537,13 @@ namespace Dorlevel.Schedule
                                                                         preqProdOrderHt, itemProdOrderHt,
                                                                          MachineList, PassiveMachineAndNewAvailabledatetimeDic,
                                                                          forScheduledandNotFinished);
+                                // Nothing placed means no sibling has an open window left, and
+                                // the next pass would repeat this one.
+                                if (Utils.CompareValue(spreadQuantity, 0, cnsCompareEpsilonValue) == 0)
+                                {
+                                    throw new BaseAlgorithmException("Kalan miktarın çizelgelenebileceği uygun zaman alternatif makinelerde bulunamamıştır", "SplittingAutoScheduling");
+                                }
+                                scheduledQuantity += spreadQuantity;
                             }
                             catch (Exception ex)
                             {
@@ -1872,9 +1887,10 @@ namespace Dorlevel.Schedule
                                     // after that piece's last scheduled end starts before this
                                     // candidate's start, the piece is extended the same way: it is
                                     // unscheduled, given the combined quantity and rescheduled.
+                                    // With no open window after the piece, it is not extended.
                                     BaseOperationProdResourceMachineInfo uoprmi = usedOprmiList.FirstOrDefault(x => x.MachineItem == oprmi.MachineItem);
-                                    if ((uoprmi != null) && (DateTime.Compare(uoprmi.MachineItem.AvailableTimeList.GetNextAvailableTimeAfterTime(uoprmi.ScheduledAvailableTimeItems.Last().EndTime).StartTime
-                                                                                                                                        , oprmi.StartTime) < 0))
+                                    IAvailableTime nextAvt = (uoprmi != null) ? uoprmi.MachineItem.AvailableTimeList.GetNextAvailableTimeAfterTime(uoprmi.ScheduledAvailableTimeItems.Last().EndTime) : null;
+                                    if ((nextAvt != null) && (DateTime.Compare(nextAvt.StartTime, oprmi.StartTime) < 0))
                                     {
                                         double qtt = uoprmi.ScheduledQuantity;
                                         uoprmi.UnSchedule(true);
@@ -2184,6 +2200,7 @@ namespace Dorlevel.Schedule
                     {
                         try
                         {
+                            tmpJob = null;
                             IJob job = jobList.GetJob(i);
 
                             if (job != null)
@@ -2204,7 +2221,7 @@ namespace Dorlevel.Schedule
                         }
                         catch (Exception ex)
                         {
-                            if (tmpJob != null && (JobList.ContainsKey(tmpJob.GetListKey())))
+                            if (tmpJob != null && (JobList.ContainsValue(tmpJob)))
                             {
                                 JobList.Remove(tmpJob.GetListKey());
                                 BaseUtility.ErrorList.Add(new BaseAlgorithmWarnings(tmpJob.ProductionOrder.Number,
@@ -3077,7 +3094,7 @@ namespace Dorlevel.Schedule
                         if (totaltime <= unitRunTimeAsMilliseconds)
                         {
                             DateTime enddate = si.EndDate;
-                            for (int j = i + 1; j < activeJsiList.JobScheduleInfoCount - 1; j++)
+                            for (int j = i + 1; j < activeJsiList.JobScheduleInfoCount; j++)
                             {
                                 IJobScheduleInfo rsi = activeJsiList.GetScheduleInfo(j);
 
@@ -3179,6 +3196,20 @@ namespace Dorlevel.Schedule
                         if (si != null)
                         {
                             DateTime processStartDate = si.StartDate;
+                            // The list holds the operation's records on every machine, UAK records
+                            // included, so this machine's last own sitSchedule record need not be
+                            // the list's last record. Its index is found first.
+                            int lastIndex = -1;
+                            for (int i = 0; i < scheduleinfoList.JobScheduleInfoCount; i++)
+                            {
+                                IJobScheduleInfo siLast = scheduleinfoList.GetScheduleInfo(i);
+                                if (siLast != null && siLast.MachineCode == activeJobOperationMachine.Code
+                                    && siLast.ScheduleInfoType == TScheduleInfoType.sitSchedule
+                                    && !siLast.IsUAKRecord)
+                                {
+                                    lastIndex = i;
+                                }
+                            }
                             for (int i = 0; i < scheduleinfoList.JobScheduleInfoCount; i++)
                             {
                                 #region Check if available lot counıt is enugh for operation
@@ -3286,12 +3317,12 @@ namespace Dorlevel.Schedule
                                         tempProductionQuantity = tempProductionQuantity - QuantityToNextOperationAsQuUnit1;
                                     }
 
-                                    // On the last record, a leftover below one lot becomes a final
-                                    // candidate. If the leftover is the whole record, the end is
-                                    // the record start plus cycles for the whole record. Otherwise
-                                    // it is the previous candidate's end plus cycles for the
-                                    // leftover.
-                                    if (i == scheduleinfoList.JobScheduleInfoCount - 1 && Utils.CompareValue(tempProductionQuantity, 0, cnsCompareEpsilonValue) > 0)
+                                    // On this machine's last record, a leftover below one lot
+                                    // becomes a final candidate. If the leftover is the whole
+                                    // record, the end is the record start plus cycles for the whole
+                                    // record. Otherwise it is the previous candidate's end plus
+                                    // cycles for the leftover.
+                                    if (i == lastIndex && Utils.CompareValue(tempProductionQuantity, 0, cnsCompareEpsilonValue) > 0)
                                     {
                                         cju = new CandidateUsageClass(activeJob,
                                                                        activeJobOperation,
