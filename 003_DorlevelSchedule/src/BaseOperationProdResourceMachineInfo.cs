@@ -2389,6 +2389,7 @@ namespace Dorlevel.Schedule
                 double totalDelayTimeFollowing;
                 IOperation activeJobOperation = this.Operation;
                 IMachine activeJobOperationMachine = this.MachineItem.Machine;
+                int jsiCountBeforeSearch = activeJobOperation.ScheduleInfoList.JobScheduleInfoCount;
                 DateTime BaseTime = this.MinStartTime;
                 List<AvailableTimeClass> GlobalAvailableTimeItems = new List<AvailableTimeClass>();
                 List<CandidateUsageClass> UsedCandidateJobList = new List<CandidateUsageClass>();
@@ -2609,14 +2610,14 @@ namespace Dorlevel.Schedule
                     }
                 }
                 // The oven search writes schedule entries onto the operation while laying out
-                // batches; they are removed here. Only entries at the front of the list that
-                // belong to this machine are removed. The loop stops at the first entry of another
-                // machine.
+                // batches; they are removed here. Only entries of this machine added after the
+                // search began are removed, from the end of the list back. Entries the operation
+                // already had, on this or another machine, stay.
                 var tmpJsiEnd = activeJobOperationMachine.Code;
                 var lastScheduleInfoList = Operation.ScheduleInfoList;
-                while (lastScheduleInfoList.JobScheduleInfoCount > 0 && lastScheduleInfoList.GetScheduleInfo(0).MachineCode == tmpJsiEnd)
+                while (lastScheduleInfoList.JobScheduleInfoCount > jsiCountBeforeSearch && lastScheduleInfoList.GetScheduleInfo(lastScheduleInfoList.JobScheduleInfoCount - 1).MachineCode == tmpJsiEnd)
                 {
-                    Operation.ScheduleInfoList.RemoveScheduleInfoAt(0);
+                    Operation.ScheduleInfoList.RemoveScheduleInfoAt(lastScheduleInfoList.JobScheduleInfoCount - 1);
                 }
 
                 return GlobalAvailableTimeItems;

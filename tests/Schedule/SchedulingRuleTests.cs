@@ -275,6 +275,19 @@ namespace Tests.Schedule
         }
 
         [Fact]
+        public void AnOvenOperationSpreadOverTwoOvensKeepsOneBatchOnEach()
+        {
+            // 100 units on two ovens of 50: the second oven's search must not leave its trial
+            // batch behind the first oven's record.
+            string oven = " RunTime=\"120\" RunTimeUnit=\"tuMinute\" ProductionQuantity=\"50\" />";
+            ScheduleData data = Run("<Machine Code=\"401\" Type=\"mtOven\" /><Machine Code=\"402\" Type=\"mtOven\" /><Machine Code=\"201\" />"
+                + Job("J1", "2027-01-04T12:00:00", "<Operation Code=\"10\"><Machine Code=\"401\"" + oven + "<Machine Code=\"402\"" + oven + "</Operation>" + Operation("20", "201"), "100"),
+                "IsBolmePolitikasi=jsSplittingToAllAlternative");
+
+            Assert.Equal(new[] { "401", "402" }, Runs(data, "J1").Where(r => r.Operation.Code == "10").Select(r => r.MachineCode).OrderBy(c => c));
+        }
+
+        [Fact]
         public void ContinuousOvenHandsOverItsPartLotWhenAnotherMachinesRecordComesLast()
         {
             // 25 of 30 run on the continuous oven in lots of 10; the record of the other machine
