@@ -346,7 +346,7 @@ namespace Gui
             txtPort.Text = SettingsHelper.Port;
             // The value "dbtype" is treated as unset and falls back to saved settings. Setting the
             // index clears the connection text, so the text must be filled in after it.
-            ddlDbType.SelectedIndex = MsiConnection.Instance.GetProperty("DBTYPE") == "dbtype" ? SettingsHelper.DbTpye : MsiConnection.Instance.GetProperty("DBTYPE") == "SqlServer" ? 0 : 1;
+            ddlDbType.SelectedIndex = MsiConnection.Instance.GetProperty("DBTYPE") == "dbtype" ? SettingsHelper.DbType : MsiConnection.Instance.GetProperty("DBTYPE") == "SqlServer" ? 0 : 1;
             txtConnectionString.Text = SettingsHelper.ConnectionString;
             txtLoginTimeOutInterval.Text = SettingsHelper.SsoAppSettings.LoginTimeout.ToString();
             // The value "connstr" is treated as unset, and the saved connection string is used

@@ -45,7 +45,7 @@ namespace Tests.Gui
             SettingsHelper.GetSettings();
 
             Assert.Equal("2100", SettingsHelper.Port);
-            Assert.Equal(1, SettingsHelper.DbTpye);
+            Assert.Equal(1, SettingsHelper.DbType);
             Assert.Equal("Data Source=orcl;User Id=sso;Password=pw", SettingsHelper.ConnectionString);
             Assert.Equal("host1:2100/DorlevelSsoService", SettingsHelper.SsoAppSettings.SsoServiceAddr);
             Assert.Equal("Data Source=orcl;User Id=sso;Password=pw", SettingsHelper.SsoAppSettings.ConnectionString);

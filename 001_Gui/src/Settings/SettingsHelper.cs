@@ -16,7 +16,7 @@ namespace Gui.Settings
         /// <summary>
         /// Index of the database type in the step's list: 0 SQL Server, 1 Oracle.
         /// </summary>
-        public static int DbTpye;
+        public static int DbType;
 
         public static string ConnectionString;
 
@@ -30,7 +30,7 @@ namespace Gui.Settings
             displayBuilder.Remove("password");
 
             Port = ssoSettings.Port;
-            DbTpye = ssoSettings.DbType == "Oracle" ? 1 : 0;
+            DbType = ssoSettings.DbType == "Oracle" ? 1 : 0;
             ConnectionString = ssoSettings.ConnStr;
             SsoAppSettings = new SsoAppSettingsDTO
             {
