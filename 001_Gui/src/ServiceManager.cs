@@ -58,11 +58,8 @@ namespace Gui
             }
             client.Close();
             if (endpointDiscoveryMetadataCollection.Count == 0) return null;
-            var addresses = (from t in endpointDiscoveryMetadataCollection
+            return (from t in endpointDiscoveryMetadataCollection
                      select t.Address.Uri.ToString().StartsWith("net.tcp://") ? t.Address.Uri.ToString().Substring(10) : t.Address.Uri.ToString()).ToArray();
-
-
-            return addresses;
         }
 
         public static string[] FindNtfService()
@@ -80,9 +77,8 @@ namespace Gui
             }
             client.Close();
             if (endpointDiscoveryMetadataCollection.Count == 0) return null;
-            var addresses = (from t in endpointDiscoveryMetadataCollection
+            return (from t in endpointDiscoveryMetadataCollection
                      select t.Address.Uri.ToString().StartsWith("net.tcp://") ? t.Address.Uri.ToString().Substring(10) : t.Address.Uri.ToString()).ToArray();
-            return addresses;
         }
         public static void ResetChannelFactory()
         {
