@@ -157,9 +157,9 @@ namespace Gui
 
         private static void ChannelFactoryFaulted(object sender, EventArgs e)
         {
-            var obj = sender as ICommunicationObject;
-            if (obj != null)
-                obj.Abort();
+            var factory = sender as ICommunicationObject;
+            if (factory != null)
+                factory.Abort();
             _channelFactory = null;
         }
 
