@@ -37,10 +37,7 @@ namespace Gui
                 return ssoSettings;
             }
 
-            ssoSettings = GetSsoSettings();
-            ssoSettings = GetNtfSettings(ssoSettings);
-            
-            return ssoSettings;
+            return GetNtfSettings(GetSsoSettings());
         }
 
         private static XDocument LoadConfig(string configFile)
