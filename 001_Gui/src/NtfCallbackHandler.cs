@@ -8,11 +8,11 @@ namespace Gui
     {
         protected override void DoSetMessage(NtfMessage message)
         {
-            var s = "Message received from userID : {0}" + Environment.NewLine +
+            var format = "Message received from userID : {0}" + Environment.NewLine +
                     "Type is : {1}" + Environment.NewLine +
                     "Sender is : {2}" + Environment.NewLine +
                     "with body : {3}" + Environment.NewLine;
-            string.Format(s, message.SSOUserID, message.MsgType.ToString(), message.SenderTag, message.Message);
+            string.Format(format, message.SSOUserID, message.MsgType.ToString(), message.SenderTag, message.Message);
         }
     }
 }
