@@ -10,7 +10,7 @@ namespace Algorithm
     /// </summary>
     public class Machine : BaseMachine
     {
-        #region Prpoerties & Variables
+        #region Properties & Variables
 
         #endregion
 

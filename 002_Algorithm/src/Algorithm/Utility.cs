@@ -209,7 +209,7 @@ namespace Algorithm
                     {
                         // Captured before the loop, because the item parameter is reassigned
                         // inside it and the filter must keep using the originally scheduled order.
-                        string ScheduledPONumner = OperationProdResourceMachineInfoItem.Job.ProductionOrder.Number;
+                        string ScheduledPONumber = OperationProdResourceMachineInfoItem.Job.ProductionOrder.Number;
                         if (OperationProdResourceMachineInfoItem.isLastOprOnJobOperationList)
                         {//mevcut iş merkezi akış tipli ise ve tutturma yapılan operasyon işemrinin son operasyonu ise
                             List<BaseMachine> SelectedWCMachineList = null;
@@ -230,7 +230,7 @@ namespace Algorithm
                                     // Keeps operations whose production order number appears in
                                     // the inner table stored under the scheduled order's number.
                                     // No entry for the scheduled order gives no candidates.
-                                    List<BaseOperationProdResourceMachineInfo> OperationProdResourceMachineInfoSelectedItem = item.OperationProdResourceMachineInfos.Where(x => preqProdOrderHt.ContainsKey(ScheduledPONumner) && ((Hashtable)preqProdOrderHt[ScheduledPONumner]).ContainsKey(((BaseOperationProdResourceMachineInfo)x).Job.ProductionOrder.Number)).ToList();
+                                    List<BaseOperationProdResourceMachineInfo> OperationProdResourceMachineInfoSelectedItem = item.OperationProdResourceMachineInfos.Where(x => preqProdOrderHt.ContainsKey(ScheduledPONumber) && ((Hashtable)preqProdOrderHt[ScheduledPONumber]).ContainsKey(x.Job.ProductionOrder.Number)).ToList();
                                     if (OperationProdResourceMachineInfoSelectedItem.Count > 0)
                                     {
                                         // Only the first matching operation per machine is
