@@ -59,7 +59,7 @@ namespace Algorithm
                     IScheduleOption ScheduleOption = ScheduleOptionList.GetScheduleOptionByName(name);
                     if (ScheduleOption != null)
                     {
-                        AddEnumsToValelist<T>(ScheduleOption.ScheduleOptionValueList, AddEmpty);
+                        AddEnumsToValueList<T>(ScheduleOption.ScheduleOptionValueList, AddEmpty);
                     }
                 }
                 catch (Exception ex)
@@ -92,7 +92,7 @@ namespace Algorithm
             }
         }
 
-        private void AddEnumsToValelist<E>(IScheduleOptionValueList ScheduleOptionValueList, bool AddEmpty = false)
+        private void AddEnumsToValueList<E>(IScheduleOptionValueList ScheduleOptionValueList, bool AddEmpty = false)
         {
             if (AddEmpty)
             {
@@ -156,7 +156,7 @@ namespace Algorithm
                     // quantity check off, so the flag is true only when the stored value is "H".
                     BaseUtility.CheckPreReqQuantiy = BaseUtility.GetOptionValueAsString(ScheduleOptionList, "DontCheckPreReqQuantiy", "H") == "H";
                     BaseUtility.RangeDayCount = 365;
-                    BaseUtility.EndlessLoopDayRange = global::Dorlevel.Schedule.Utils.GetEndLessLoopDayRange(ScheduleData);
+                    BaseUtility.EndlessLoopDayRange = Utils.GetEndLessLoopDayRange(ScheduleData);
                     // The process id in the file name keeps log files from concurrent runs apart.
                     Utils.SchedulingLogFilePath = "C:\\Temp\\Cizelgeleme_" + Process.GetCurrentProcess().Id + "_" + DateTime.Now.ToString("dd.MM.yyyy_HH.mm.ss") + ".txt";
                     Utils.SchedulingPreReqLogFilePath = "C:\\Temp\\Cizelgeleme_OnIhtiyac_" + Process.GetCurrentProcess().Id + "_" + DateTime.Now.ToString("dd.MM.yyyy_HH.mm.ss") + ".txt";
@@ -172,7 +172,7 @@ namespace Algorithm
                     {
                         // This replaces the dictionary created above. The two hashtables are
                         // passed in here and are passed on to every scheduling call after this.
-                        JobList = global::Dorlevel.Schedule.Utils.PrepareJobItemList(ScheduleData, preqProdOrderHt, itemProdOrderHt);
+                        JobList = Utils.PrepareJobItemList(ScheduleData, preqProdOrderHt, itemProdOrderHt);
                     }
                     #endregion
                     #region makineleri oluşturulur ve 'MachineList' isimli 'List nesnesine' eklenir
@@ -241,39 +241,39 @@ namespace Algorithm
                         // Compare(...) < 1 means fixStartTime is at or before the machine's
                         // available time. Fixed operations whose start has arrived are tried
                         // before any free operation.
-                        var serviceOperationProdResouceMachineInfos = firstAvailableMachine.FixOperationProdResourceMachineInfos.Where(x => DateTime.Compare(x.OperationItem.fixStartTime, firstAvailableMachine.availableTime) < 1).ToList();
-                        if (serviceOperationProdResouceMachineInfos.Count > 0)
+                        var dueFixedOperationProdResourceMachineInfos = firstAvailableMachine.FixOperationProdResourceMachineInfos.Where(x => DateTime.Compare(x.OperationItem.fixStartTime, firstAvailableMachine.availableTime) < 1).ToList();
+                        if (dueFixedOperationProdResourceMachineInfos.Count > 0)
                         {
                             // The true argument marks this call as scheduling fixed operations.
                             // The non-fixed call below passes false.
-                            done = utility.prepareOrderSelectAndScheduleOperationProdResourceMachineInfo(JobList, MachineList, PassiveMachineAndNewAvailabledatetimeDic, firstAvailableMachine, serviceOperationProdResouceMachineInfos, true, preqProdOrderHt, itemProdOrderHt, InlineMachineDic, null);
+                            done = utility.prepareOrderSelectAndScheduleOperationProdResourceMachineInfo(JobList, MachineList, PassiveMachineAndNewAvailabledatetimeDic, firstAvailableMachine, dueFixedOperationProdResourceMachineInfos, true, preqProdOrderHt, itemProdOrderHt, InlineMachineDic, null);
                         }
                         if (!done)
                         {
                             // Fixed operations were already tried above, so only non-fixed
                             // candidates go through the splitting policies.
-                            var OperationProdResouceMachineInfos = prepareSchedulingActiveJobOperationForAvailableMachine.Where(x => x.OperationItem.isFixed == false).ToList();
-                            if (OperationProdResouceMachineInfos.Count > 0)
+                            var unfixedOperationProdResourceMachineInfos = prepareSchedulingActiveJobOperationForAvailableMachine.Where(x => x.OperationItem.isFixed == false).ToList();
+                            if (unfixedOperationProdResourceMachineInfos.Count > 0)
                             {
                                 OperationProdResourceMachineInfo oprmi = null;
                                 switch (BaseUtility.JobSplittingPolicy)
                                 {
-                                    case global::Dorlevel.Schedule.EJobSplittingPolicy.jsDisable:
-                                        done = utility.prepareOrderSelectAndScheduleOperationProdResourceMachineInfo(JobList, MachineList, PassiveMachineAndNewAvailabledatetimeDic, firstAvailableMachine, OperationProdResouceMachineInfos, false, preqProdOrderHt, itemProdOrderHt, InlineMachineDic, null);
+                                    case EJobSplittingPolicy.jsDisable:
+                                        done = utility.prepareOrderSelectAndScheduleOperationProdResourceMachineInfo(JobList, MachineList, PassiveMachineAndNewAvailabledatetimeDic, firstAvailableMachine, unfixedOperationProdResourceMachineInfos, false, preqProdOrderHt, itemProdOrderHt, InlineMachineDic, null);
                                         break;
-                                    case global::Dorlevel.Schedule.EJobSplittingPolicy.jsSplittingAuto:
+                                    case EJobSplittingPolicy.jsSplittingAuto:
                                         // The configured sort criteria are applied in order. The
                                         // first element is then the top-ranked candidate, and the
                                         // Count > 0 check guarantees it exists.
-                                        OperationProdResouceMachineInfos.Sort(new BaseCustomComparer(utility.AlgorithmSortTypeList));
+                                        unfixedOperationProdResourceMachineInfos.Sort(new BaseCustomComparer(utility.AlgorithmSortTypeList));
                                         // The cast relies on Machine.YeniOprmiOlustur creating
                                         // OperationProdResourceMachineInfo instances.
-                                        oprmi = (OperationProdResourceMachineInfo)OperationProdResouceMachineInfos.First();
+                                        oprmi = (OperationProdResourceMachineInfo)unfixedOperationProdResourceMachineInfos.First();
                                         done = Utils.SplittingAutoScheduling(JobList, oprmi, firstAvailableMachine, preqProdOrderHt, itemProdOrderHt, oprmi.Job.PreRequirementList.Count > 0, MachineList, PassiveMachineAndNewAvailabledatetimeDic, false);
                                         break;
-                                    case global::Dorlevel.Schedule.EJobSplittingPolicy.jsSplittingToAllAlternative:
-                                        OperationProdResouceMachineInfos.Sort(new BaseCustomComparer(utility.AlgorithmSortTypeList));
-                                        oprmi = (OperationProdResourceMachineInfo)OperationProdResouceMachineInfos.First();
+                                    case EJobSplittingPolicy.jsSplittingToAllAlternative:
+                                        unfixedOperationProdResourceMachineInfos.Sort(new BaseCustomComparer(utility.AlgorithmSortTypeList));
+                                        oprmi = (OperationProdResourceMachineInfo)unfixedOperationProdResourceMachineInfos.First();
                                         // Both calls run before TardinessAsHour is read below.
                                         oprmi.CheckPreRequrimentsFindCandidateJobUsageAndAvailableTimes(false, false);
                                         oprmi.PrepareProperties(false);
@@ -295,9 +295,9 @@ namespace Algorithm
                                         }
                                         else
                                         {
-                                            var serviceOperationProdResouceMachineInfoList = oprmi.PrepareSimmultaneouslyProductJobOperationList(firstAvailableMachine.OperationProdResourceMachineInfos);
-                                            firstAvailableMachine.ScheduleOperationProdResourceMachineInfoItem(serviceOperationProdResouceMachineInfoList);
-                                            BaseUtility.AfterSchedule(JobList, MachineList, PassiveMachineAndNewAvailabledatetimeDic, firstAvailableMachine, serviceOperationProdResouceMachineInfoList, preqProdOrderHt, itemProdOrderHt, false);
+                                            var oprmiToBeScheduled = oprmi.PrepareSimmultaneouslyProductJobOperationList(firstAvailableMachine.OperationProdResourceMachineInfos);
+                                            firstAvailableMachine.ScheduleOperationProdResourceMachineInfoItem(oprmiToBeScheduled);
+                                            BaseUtility.AfterSchedule(JobList, MachineList, PassiveMachineAndNewAvailabledatetimeDic, firstAvailableMachine, oprmiToBeScheduled, preqProdOrderHt, itemProdOrderHt, false);
                                             done = true;
                                         }
                                         break;
