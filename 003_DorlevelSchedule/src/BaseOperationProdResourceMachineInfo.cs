@@ -3499,36 +3499,34 @@ namespace Dorlevel.Schedule
         /// </summary>
         private static int BinarySearch(List<CandidateUsageClass> list, DateTime BaseTime)
         {
-            int num, num2, num3, retVal;
-            DateTime EndDate_;
+            int low, high, middle, retVal;
             CandidateUsageClass item;
             retVal = 0;
             if (list.Count > 0)
             {
-                num = -1;
-                num2 = list.Count;
-                while (num < num2 - 1)
+                low = -1;
+                high = list.Count;
+                while (low < high - 1)
                 {
-                    // num and num2 are exclusive bounds around the answer. With three lots the
+                    // low and high are exclusive bounds around the answer. With three lots the
                     // first probe is (−1 + 3) / 2 = 1.
-                    num3 = (num + num2) / 2;
-                    if (num3 > -1 && num3 < list.Count)
+                    middle = (low + high) / 2;
+                    if (middle > -1 && middle < list.Count)
                     {
-                        item = list[num3];
+                        item = list[middle];
                         if (item != null)
                         {
-                            EndDate_ = item.EndDate;
-                            if (BaseTime < EndDate_)
+                            if (BaseTime < item.EndDate)
                             {
-                                num2 = num3;
+                                high = middle;
                             }
                             else
                             {
-                                if (BaseTime == EndDate_)
+                                if (BaseTime == item.EndDate)
                                 {
-                                    return num3;
+                                    return middle;
                                 }
-                                num = num3;
+                                low = middle;
                             }
                         }
                         else
@@ -3536,9 +3534,9 @@ namespace Dorlevel.Schedule
                             retVal = 0;
                             break;
                         }
-                        // The clamp is needed because num stays −1 while every probe so far ended
+                        // The clamp is needed because low stays −1 while every probe so far ended
                         // after BaseTime.
-                        retVal = Math.Max(0, num);
+                        retVal = Math.Max(0, low);
                     }
                     else
                     {
