@@ -1986,7 +1986,7 @@ namespace Dorlevel.Schedule
             }
         }
 
-        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForSingleMachine(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic_)
+        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForSingleMachine(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> sourcePreReqCandidaJobUsageDic)
         {
             try
             {
@@ -2015,7 +2015,7 @@ namespace Dorlevel.Schedule
                     // The lot lists are copied because lots are removed from them as they are used
                     // up. Each pass must start from the full lists. The lot objects are shared, so
                     // their Used and UsedQuantity are reset at the end.
-                    ClonePreReqCadideJobUsageDic(preReqCandidaJobUsageDic, preReqCandidaJobUsageDic_);
+                    ClonePreReqCadideJobUsageDic(preReqCandidaJobUsageDic, sourcePreReqCandidaJobUsageDic);
                     while (Utils.CompareValue(tmpQuantity, 0, Utils.cnsCompareEpsilonValue) != 0)
                     {
                         List<AvailableTimeClass> AvailableTimeItemsTmp;
@@ -2028,20 +2028,20 @@ namespace Dorlevel.Schedule
                             if (avtAvailableTime != null)
                             {
                                 BaseTime = avtAvailableTime.StartTime;
-                                double SetupTimeAsMilliSecond_ = this.CalculateSetupTimeAsMilliSeconds(false, TSetupTimeType.sttAttached, BaseTime);
+                                double totalSetupTimeAsMilliSecond = this.CalculateSetupTimeAsMilliSeconds(false, TSetupTimeType.sttAttached, BaseTime);
                                 double SetupTimeForDetachAsMilliSecond = this.CalculateSetupTimeAsMilliSeconds(false, TSetupTimeType.sttDetached, BaseTime);
                                 if (SetupTimeForDetachAsMilliSecond > 0)
                                 {
                                     BaseTime = FindNewStarTimeByDetachedSetup(BaseTime, SetupTimeForDetachAsMilliSecond, activeJobOperationMachine, this.ScheduleData.StartDate);
-                                    SetupTimeAsMilliSecond_ += SetupTimeForDetachAsMilliSecond;
+                                    totalSetupTimeAsMilliSecond += SetupTimeForDetachAsMilliSecond;
                                 }
                                 // With zero setup no setup slot is written and forFirstTimeFlag
                                 // stays true. The first run chunk then gets the restart-on-overlap
                                 // behaviour instead.
-                                if (SetupTimeAsMilliSecond_ > 0)
+                                if (totalSetupTimeAsMilliSecond > 0)
                                 {
                                     InteminglingFlag = false;
-                                    AvailableTimeItemsTmp = this.FindIntersectAvailableTimesOfRuntime(SetupTimeAsMilliSecond_, 0, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSetupTime);
+                                    AvailableTimeItemsTmp = this.FindIntersectAvailableTimesOfRuntime(totalSetupTimeAsMilliSecond, 0, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSetupTime);
                                     if (InteminglingFlag == false)
                                     {
                                         GlobalAvailableTimeItems.AddRange(AvailableTimeItemsTmp);
@@ -2061,7 +2061,7 @@ namespace Dorlevel.Schedule
                                 }
                                 // Stored even when zero, so later scoring sees the setup of the
                                 // final pass.
-                                this.SetupTimeAsMilliSecond = SetupTimeAsMilliSecond_;
+                                this.SetupTimeAsMilliSecond = totalSetupTimeAsMilliSecond;
                             }
                             else
                             {
@@ -2178,7 +2178,7 @@ namespace Dorlevel.Schedule
                             // forFirstTimeFlag becomes true, so setup is recomputed at the moved
                             // BaseTime.
                             tmpQuantity = this.ProductionOperationQuantity;
-                            this.ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, preReqCandidaJobUsageDic_);
+                            this.ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, sourcePreReqCandidaJobUsageDic);
                         }
                     }
                     //Önceki operasyon , yeni hazırlık süresi ve çizelgelenen iş arasındaki sürenin arasına iş sığabiliyorsa işi çizelgele .
@@ -2207,7 +2207,7 @@ namespace Dorlevel.Schedule
                             if (totalDelayTimeFollowingSetup > totalDelayTimeFollowing)
                             {
                                 retryFlag = true;
-                                ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, preReqCandidaJobUsageDic_);
+                                ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, sourcePreReqCandidaJobUsageDic);
                             }
                         }
                         nextOperationOnMachine = nextOpr;
@@ -2245,15 +2245,15 @@ namespace Dorlevel.Schedule
             }
         }
 
-        private void ClonePreReqCadideJobUsageDic(Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic_)
+        private void ClonePreReqCadideJobUsageDic(Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> sourcePreReqCandidaJobUsageDic)
         {
-            foreach (var kvpItem in preReqCandidaJobUsageDic_)
+            foreach (var kvpItem in sourcePreReqCandidaJobUsageDic)
             {
                 preReqCandidaJobUsageDic.Add(kvpItem.Key, kvpItem.Value.ToList());
             }
         }
 
-        private void ResetCandidateJobUsageAndClearAvailableTimeItems(List<AvailableTimeClass> GlobalAvailableTimeItems, List<CandidateUsageClass> UsedCandidateJobList, Dictionary<PreRequirementInfo, CandidateUsageClass> preReqNearestCanjobUsageItemDic, ref bool forFirstTimeFlag, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic_)
+        private void ResetCandidateJobUsageAndClearAvailableTimeItems(List<AvailableTimeClass> GlobalAvailableTimeItems, List<CandidateUsageClass> UsedCandidateJobList, Dictionary<PreRequirementInfo, CandidateUsageClass> preReqNearestCanjobUsageItemDic, ref bool forFirstTimeFlag, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> sourcePreReqCandidaJobUsageDic)
         {
             try
             {
@@ -2275,7 +2275,7 @@ namespace Dorlevel.Schedule
                 }
                 forFirstTimeFlag = true;
                 preReqCandidaJobUsageDic.Clear();
-                foreach (var kvpItem in preReqCandidaJobUsageDic_)
+                foreach (var kvpItem in sourcePreReqCandidaJobUsageDic)
                 {
                     preReqCandidaJobUsageDic.Add(kvpItem.Key, kvpItem.Value.ToList());
                 }
@@ -2376,12 +2376,12 @@ namespace Dorlevel.Schedule
             return MinStartTime;
         }
 
-        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForMultipleProcessorMachine(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic_)
+        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForMultipleProcessorMachine(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> sourcePreReqCandidaJobUsageDic)
         {
-            return FindCandidateJobUsageAndAvailableTimesForSingleMachine(candidateUsage, preReqCandidaJobUsageDic_);
+            return FindCandidateJobUsageAndAvailableTimesForSingleMachine(candidateUsage, sourcePreReqCandidaJobUsageDic);
         }
 
-        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForOvenMachine(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic_)
+        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForOvenMachine(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> sourcePreReqCandidaJobUsageDic)
         {
             try
             {
@@ -2403,7 +2403,7 @@ namespace Dorlevel.Schedule
                     forFirstTimeFlag = true;
                     double tmpQuantity = this.ProductionOperationQuantity;
                     Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic = new Dictionary<PreRequirementInfo, List<CandidateUsageClass>>();
-                    ClonePreReqCadideJobUsageDic(preReqCandidaJobUsageDic, preReqCandidaJobUsageDic_);
+                    ClonePreReqCadideJobUsageDic(preReqCandidaJobUsageDic, sourcePreReqCandidaJobUsageDic);
 
 
                     while (Utils.CompareValue(tmpQuantity, 0, Utils.cnsCompareEpsilonValue) != 0)
@@ -2415,19 +2415,19 @@ namespace Dorlevel.Schedule
                             if (avtAvailableTimeStart != null)
                             {
                                 BaseTime = avtAvailableTimeStart.StartTime;
-                                double SetupTimeAsMilliSecond_ = this.CalculateSetupTimeAsMilliSeconds(false, TSetupTimeType.sttAttached, BaseTime);
+                                double totalSetupTimeAsMilliSecond = this.CalculateSetupTimeAsMilliSeconds(false, TSetupTimeType.sttAttached, BaseTime);
                                 double SetupTimeForDetachAsMilliSecond = this.CalculateSetupTimeAsMilliSeconds(false, TSetupTimeType.sttDetached, BaseTime);
                                 if (SetupTimeForDetachAsMilliSecond > 0)
                                 {
                                     BaseTime = FindNewStarTimeByDetachedSetup(BaseTime, SetupTimeForDetachAsMilliSecond, activeJobOperationMachine, this.ScheduleData.StartDate);
-                                    SetupTimeAsMilliSecond_ += SetupTimeForDetachAsMilliSecond;
+                                    totalSetupTimeAsMilliSecond += SetupTimeForDetachAsMilliSecond;
                                 }
 
 
-                                if (SetupTimeAsMilliSecond_ > 0)
+                                if (totalSetupTimeAsMilliSecond > 0)
                                 {
                                     InteminglingFlag = false;
-                                    AvailableTimeItemsTmp = this.FindIntersectAvailableTimesOfRuntime(SetupTimeAsMilliSecond_, 0, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSetupTime);
+                                    AvailableTimeItemsTmp = this.FindIntersectAvailableTimesOfRuntime(totalSetupTimeAsMilliSecond, 0, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSetupTime);
                                     if (InteminglingFlag == false)
                                     {
                                         GlobalAvailableTimeItems.AddRange(AvailableTimeItemsTmp);
@@ -2445,7 +2445,7 @@ namespace Dorlevel.Schedule
                                         break;
                                     }
                                 }
-                                this.SetupTimeAsMilliSecond = SetupTimeAsMilliSecond_;
+                                this.SetupTimeAsMilliSecond = totalSetupTimeAsMilliSecond;
                             }
                             else
                             {
@@ -2476,12 +2476,12 @@ namespace Dorlevel.Schedule
                         // Oven run time is taken for one unit, so each batch lasts the same
                         // regardless of size. The quantity decides how many batches the oven
                         // search opens.
-                        double RunTimeAsMilliSecond_ = this.CalculateRunTimeAsMilliSecond(1);
-                        if (Utils.CompareValue(RunTimeAsMilliSecond_, 0, Utils.cnsCompareMillisecondsEpsilonValue) == 0)
+                        double runTimeTmp = this.CalculateRunTimeAsMilliSecond(1);
+                        if (Utils.CompareValue(runTimeTmp, 0, Utils.cnsCompareMillisecondsEpsilonValue) == 0)
                         {
                             if (Utils.CompareValue(ProducibleQuantity, 0, Utils.cnsCompareEpsilonValue) == 1)
                             {
-                                RunTimeAsMilliSecond_ = Utils.cnsCompareMillisecondsEpsilonValue + 1;
+                                runTimeTmp = Utils.cnsCompareMillisecondsEpsilonValue + 1;
                             }
                             else
                             {
@@ -2490,7 +2490,7 @@ namespace Dorlevel.Schedule
                         }
 
                         InteminglingFlag = false;
-                        AvailableTimeItemsTmp = FindIntersectAvailableTimesOfRuntime(RunTimeAsMilliSecond_, ProducibleQuantity, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSchedule);
+                        AvailableTimeItemsTmp = FindIntersectAvailableTimesOfRuntime(runTimeTmp, ProducibleQuantity, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSchedule);
                         if (InteminglingFlag == false)
                         {
                             if (forFirstTimeFlag == true)
@@ -2560,7 +2560,7 @@ namespace Dorlevel.Schedule
                         else
                         {
                             tmpQuantity = this.ProductionOperationQuantity;
-                            this.ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, preReqCandidaJobUsageDic_);
+                            this.ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, sourcePreReqCandidaJobUsageDic);
                         }
                     }
                     //Önceki operasyon , yeni hazırlık süresi ve çizelgelenen iş arasındaki sürenin arasına iş sığabiliyorsa işi çizelgele .
@@ -2586,7 +2586,7 @@ namespace Dorlevel.Schedule
                             if (totalDelayTimeFollowingSetup > totalDelayTimeFollowing)
                             {
                                 retryFlag = true;
-                                ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, preReqCandidaJobUsageDic_);
+                                ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, sourcePreReqCandidaJobUsageDic);
                             }
                         }
                         nextOperationOnMachine = nextOpr;
@@ -2636,7 +2636,7 @@ namespace Dorlevel.Schedule
         /// Continuous variant of the single-machine placement. Only the very first chunk uses the
         /// full run time; later chunks use the second-part run time.
         /// </summary>
-        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForContinuousOvenMachine(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic_)
+        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForContinuousOvenMachine(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> sourcePreReqCandidaJobUsageDic)
         {
             try
             {
@@ -2661,7 +2661,7 @@ namespace Dorlevel.Schedule
                     forFirstPartOfContinuousFlag = true;
                     double tmpQuantity = this.ProductionOperationQuantity;
                     Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic = new Dictionary<PreRequirementInfo, List<CandidateUsageClass>>();
-                    ClonePreReqCadideJobUsageDic(preReqCandidaJobUsageDic, preReqCandidaJobUsageDic_);
+                    ClonePreReqCadideJobUsageDic(preReqCandidaJobUsageDic, sourcePreReqCandidaJobUsageDic);
 
 
                     while (Utils.CompareValue(tmpQuantity, 0, Utils.cnsCompareEpsilonValue) != 0)
@@ -2673,18 +2673,18 @@ namespace Dorlevel.Schedule
                             if (avtAvailableTime != null)
                             {
                                 BaseTime = avtAvailableTime.StartTime;
-                                double SetupTimeAsMilliSecond_ = CalculateSetupTimeAsMilliSeconds(false, TSetupTimeType.sttAttached, BaseTime);
+                                double totalSetupTimeAsMilliSecond = CalculateSetupTimeAsMilliSeconds(false, TSetupTimeType.sttAttached, BaseTime);
                                 double SetupTimeForDetachAsMilliSecond = CalculateSetupTimeAsMilliSeconds(false, TSetupTimeType.sttDetached, BaseTime);
                                 if (SetupTimeForDetachAsMilliSecond > 0)
                                 {
                                     BaseTime = FindNewStarTimeByDetachedSetup(BaseTime, SetupTimeForDetachAsMilliSecond, activeJobOperationMachine, this.ScheduleData.StartDate);
-                                    SetupTimeAsMilliSecond_ += SetupTimeForDetachAsMilliSecond;
+                                    totalSetupTimeAsMilliSecond += SetupTimeForDetachAsMilliSecond;
                                 }
                                 
-                                if (SetupTimeAsMilliSecond_ > 0)
+                                if (totalSetupTimeAsMilliSecond > 0)
                                 {
                                     InteminglingFlag = false;
-                                    AvailableTimeItemsTmp = this.FindIntersectAvailableTimesOfRuntime(SetupTimeAsMilliSecond_, 0, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSetupTime);
+                                    AvailableTimeItemsTmp = this.FindIntersectAvailableTimesOfRuntime(totalSetupTimeAsMilliSecond, 0, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSetupTime);
                                     if (InteminglingFlag == false)
                                     {
                                         GlobalAvailableTimeItems.AddRange(AvailableTimeItemsTmp);
@@ -2702,7 +2702,7 @@ namespace Dorlevel.Schedule
                                         break;
                                     }
                                 }
-                                this.SetupTimeAsMilliSecond = SetupTimeAsMilliSecond_;
+                                this.SetupTimeAsMilliSecond = totalSetupTimeAsMilliSecond;
                             }
                             else
                             {
@@ -2730,20 +2730,20 @@ namespace Dorlevel.Schedule
                             ProducibleQuantity = this.ProductionOperationQuantity;
                         }
                         ProducibleQuantity = ProducibleQuantity > tmpQuantity ? tmpQuantity : ProducibleQuantity;
-                        double RunTimeAsMilliSecond_ = 0;
+                        double runTimeTmp = 0;
                         if (forFirstPartOfContinuousFlag)
                         {
-                            RunTimeAsMilliSecond_ = Utils.GetJobOperationRunTimeForQuantityAsMilliSeconds(activeJob, activeJobOperation, activeJobOperationMachine, activeProduct, ProducibleQuantity);
+                            runTimeTmp = Utils.GetJobOperationRunTimeForQuantityAsMilliSeconds(activeJob, activeJobOperation, activeJobOperationMachine, activeProduct, ProducibleQuantity);
                         }
                         else
                         {
-                            RunTimeAsMilliSecond_ = Utils.GetJobOperationRunTimeOfSecondpartofCountinouosMachineForQuantityAsMilliSeconds(activeJob, activeJobOperation, activeJobOperationMachine, ProducibleQuantity);
+                            runTimeTmp = Utils.GetJobOperationRunTimeOfSecondpartofCountinouosMachineForQuantityAsMilliSeconds(activeJob, activeJobOperation, activeJobOperationMachine, ProducibleQuantity);
                         }
-                        if (Utils.CompareValue(RunTimeAsMilliSecond_, 0, Utils.cnsCompareMillisecondsEpsilonValue) == 0)
+                        if (Utils.CompareValue(runTimeTmp, 0, Utils.cnsCompareMillisecondsEpsilonValue) == 0)
                         {
                             if (Utils.CompareValue(ProducibleQuantity, 0, Utils.cnsCompareEpsilonValue) == 1)
                             {
-                                RunTimeAsMilliSecond_ = Utils.cnsCompareMillisecondsEpsilonValue + 1;
+                                runTimeTmp = Utils.cnsCompareMillisecondsEpsilonValue + 1;
                             }
                             else
                             {
@@ -2751,7 +2751,7 @@ namespace Dorlevel.Schedule
                             }
                         }
                         InteminglingFlag = false;
-                        AvailableTimeItemsTmp = FindIntersectAvailableTimesOfRuntime(RunTimeAsMilliSecond_, ProducibleQuantity, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSchedule, forFirstPartOfContinuousFlag);
+                        AvailableTimeItemsTmp = FindIntersectAvailableTimesOfRuntime(runTimeTmp, ProducibleQuantity, ref BaseTime, forFirstTimeFlag, ref InteminglingFlag, TScheduleInfoType.sitSchedule, forFirstPartOfContinuousFlag);
                         // Cleared once a chunk is kept. An overlapping attempt is discarded below, so
                         // the placement starts again with the first part.
                         forFirstPartOfContinuousFlag = InteminglingFlag;
@@ -2815,7 +2815,7 @@ namespace Dorlevel.Schedule
                         else
                         {
                             tmpQuantity = this.ProductionOperationQuantity;
-                            this.ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, preReqCandidaJobUsageDic_);
+                            this.ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, sourcePreReqCandidaJobUsageDic);
                         }
                     }
                     //Önceki operasyon , yeni hazırlık süresi ve çizelgelenen iş arasındaki sürenin arasına iş sığabiliyorsa işi çizelgele .
@@ -2841,7 +2841,7 @@ namespace Dorlevel.Schedule
                             if (totalDelayTimeFollowingSetup > totalDelayTimeFollowing)
                             {
                                 retryFlag = true;
-                                ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, preReqCandidaJobUsageDic_);
+                                ResetCandidateJobUsageAndClearAvailableTimeItems(GlobalAvailableTimeItems, UsedCandidateJobList, preReqNearestCanjobUsageItemDic, ref forFirstTimeFlag, preReqCandidaJobUsageDic, sourcePreReqCandidaJobUsageDic);
                             }
                         }
                         nextOperationOnMachine = nextOpr;
@@ -2914,11 +2914,11 @@ namespace Dorlevel.Schedule
         /// to the first slot, and from the last slot to the return arrival. Work ending before the
         /// first arrival returns at that arrival.
         /// </summary>
-        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForNotInfinitySubcontractor(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic_)
+        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForNotInfinitySubcontractor(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> sourcePreReqCandidaJobUsageDic)
         {
             try
             {
-                List<AvailableTimeClass> tmpAvailableTimeItems = FindCandidateJobUsageAndAvailableTimesForSingleMachine(candidateUsage, preReqCandidaJobUsageDic_);
+                List<AvailableTimeClass> tmpAvailableTimeItems = FindCandidateJobUsageAndAvailableTimesForSingleMachine(candidateUsage, sourcePreReqCandidaJobUsageDic);
                 if (tmpAvailableTimeItems.Count > 0)
                 {
                     var firstAvailableTime = tmpAvailableTimeItems.First();
@@ -2998,7 +2998,7 @@ namespace Dorlevel.Schedule
         /// has no run time. Otherwise chunks last their run time. A chunk with no run time consumes
         /// its quantity without any slot.
         /// </summary>
-        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForInfinitySubcontractor(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> preReqCandidaJobUsageDic_)
+        private List<AvailableTimeClass> FindCandidateJobUsageAndAvailableTimesForInfinitySubcontractor(bool candidateUsage, Dictionary<PreRequirementInfo, List<CandidateUsageClass>> sourcePreReqCandidaJobUsageDic)
         {
             try
             {
@@ -3032,7 +3032,7 @@ namespace Dorlevel.Schedule
                             double ProducibleQuantity = 0;
                             if (candidateUsage)
                             {
-                                ProducibleQuantity = this.GetProducibleQuantityOfLotValuesAndPrepareDic(activeJobOperation, activeJobOperationMachine, preReqCandidaJobUsageDic_, ref BaseTime, preReqNearestCanjobUsageItemListDic);
+                                ProducibleQuantity = this.GetProducibleQuantityOfLotValuesAndPrepareDic(activeJobOperation, activeJobOperationMachine, sourcePreReqCandidaJobUsageDic, ref BaseTime, preReqNearestCanjobUsageItemListDic);
                             }
                             else
                             {
