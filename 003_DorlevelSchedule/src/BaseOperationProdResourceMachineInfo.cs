@@ -540,7 +540,7 @@ namespace Dorlevel.Schedule
         /// </summary>
         private bool AnyScheduledJobBeetwenDatetimes(DateTime pStartTime, DateTime pEndTime, ref DateTime BaseTime)
         {
-            bool IsAvailableBetween = false;
+            bool isBlocked = false;
             IOperation opr = this.AvailableMachine.SampleMachine.OperationAfterTime(pStartTime);
             if (opr != null)
             {
@@ -549,9 +549,9 @@ namespace Dorlevel.Schedule
                 {
                     if (tmpLastJsi.EndDateForAvailability < pEndTime)
                     {
-                        IsAvailableBetween = true;
+                        isBlocked = true;
                         BaseTime = tmpLastJsi.EndDateForAvailability;
-                        return IsAvailableBetween;
+                        return isBlocked;
                     }
                 }
             }
@@ -568,7 +568,7 @@ namespace Dorlevel.Schedule
                             ATNew = kaynakATL.GetNextAvailableTimeAfterTime(pStartTime);
                             if (ATNew != null)
                             {
-                                IsAvailableBetween = true;
+                                isBlocked = true;
                                 BaseTime = ATNew.StartTime;
                             }
                             else
@@ -583,7 +583,7 @@ namespace Dorlevel.Schedule
                     }
                 }
             }
-            return IsAvailableBetween;
+            return isBlocked;
         }
         /// <summary>
         /// Overlap test for the first slot of a placement. It is true when the next operation's
@@ -594,7 +594,7 @@ namespace Dorlevel.Schedule
         /// </summary>
         private bool IsItInScheduledJob(DateTime pStartTime, DateTime pEndTime, ref DateTime BaseTime)
         {
-            bool IsAvailableBetween = false;
+            bool isBlocked = false;
             IOperation prevOpr = null, nextOpr = null;
             nextOpr = this.AvailableMachine.SampleMachine.OperationAfterTime(pStartTime);
             if (nextOpr != null)
@@ -607,7 +607,7 @@ namespace Dorlevel.Schedule
                     {
                         if (tmpFirstJsi.StartDateForAvailability <= pEndTime)
                         {
-                            IsAvailableBetween = true;
+                            isBlocked = true;
                             tmpFirstJsi = Utils.GetLastScheduleInfoOnMachine(nextOpr.ScheduleInfoList, this.AvailableMachine.SampleMachine.Code, true);
                             if (tmpFirstJsi != null)
                             {
@@ -617,7 +617,7 @@ namespace Dorlevel.Schedule
                             {
                                 BaseTime = nextOpr.CompletionTime;
                             }
-                            return IsAvailableBetween;
+                            return isBlocked;
                         }
                     }
                 }
@@ -631,9 +631,9 @@ namespace Dorlevel.Schedule
                     var tmpLastJsi = Utils.GetLastScheduleInfoOnMachine(jsiList, this.AvailableMachine.SampleMachine.Code, true);
                     if (tmpLastJsi.EndDateForAvailability > pStartTime)
                     {
-                        IsAvailableBetween = true;
+                        isBlocked = true;
                         BaseTime = tmpLastJsi.EndDateForAvailability;
-                        return IsAvailableBetween;
+                        return isBlocked;
                     }
                 }
             }
@@ -660,7 +660,7 @@ namespace Dorlevel.Schedule
                                         throw new BaseAlgorithmException(prItem.ProdResource.ProductionResourceInfo.Name + " kaynağı için " + prevEndTime.ToString() + " tarihinden sonraki uygunluk zamanının bulunması işleminde hata", "IsItInScheduledJob");
                                     }
                                 }
-                                IsAvailableBetween = true;
+                                isBlocked = true;
                                 BaseTime = ATNew.StartTime;
                             }
                             else
@@ -675,7 +675,7 @@ namespace Dorlevel.Schedule
                     }
                 }
             }
-            return IsAvailableBetween;
+            return isBlocked;
         }
         /// <summary>
         /// Subcontractor slots are collected without overlap checks, so forFirstTimeFlag and
@@ -1483,7 +1483,7 @@ namespace Dorlevel.Schedule
                 }
                 else
                 {
-                    var tmpCanjobUseItemivarmı = new List<CandidateUsageClass>();
+                    var prevOprLotList = new List<CandidateUsageClass>();
                     DateTime lastLotValueEndDate = ScheduleData.StartDate;
 
                     var searchedOprOfJob = this.Job.OperationList.FirstOrDefault(y => y.OperationItem == this.Operation);
@@ -1493,23 +1493,23 @@ namespace Dorlevel.Schedule
                         // Only the directly preceding operation in the job's list is considered.
                         if (opListIndex > 0 && opListIndex - 1 < this.Job.OperationList.Count)
                         {
-                            IOperation prevOpr1;
-                            prevOpr1 = this.Job.OperationList[opListIndex - 1].OperationItem;
-                            if (prevOpr1.IsScheduled)
+                            IOperation prevOpr;
+                            prevOpr = this.Job.OperationList[opListIndex - 1].OperationItem;
+                            if (prevOpr.IsScheduled)
                             {
-                                var prItem = new PreRequirementInfo(prevOpr1, Job.JobItem);
-                                var tmpLotValueList = BaseUtility.GetLotValueListUtility(ScheduleData, Job.JobItem, prevOpr1, Job.Product, true, Job.ProductionOrder.Number);
+                                var prItem = new PreRequirementInfo(prevOpr, Job.JobItem);
+                                var tmpLotValueList = BaseUtility.GetLotValueListUtility(ScheduleData, Job.JobItem, prevOpr, Job.Product, true, Job.ProductionOrder.Number);
                                 // The previous operation's lots must add up to at least this
                                 // quantity; otherwise an inconsistency exception is thrown.
                                 if (ValidationOfavailableQuantityOfCandidateJob(ProductionOperationQuantity, tmpLotValueList))
                                 {
-                                    tmpCanjobUseItemivarmı.AddRange(tmpLotValueList);
-                                    tmpCanjobUseItemivarmı = tmpCanjobUseItemivarmı.OrderBy(x => x.EndDate).ToList();
-                                    preReqCandidateJobUsageDic.Add(prItem, tmpCanjobUseItemivarmı);
+                                    prevOprLotList.AddRange(tmpLotValueList);
+                                    prevOprLotList = prevOprLotList.OrderBy(x => x.EndDate).ToList();
+                                    preReqCandidateJobUsageDic.Add(prItem, prevOprLotList);
 
                                     // Lots are sorted by EndDate, so the first gives the earliest
                                     // time any input is ready.
-                                    var searchedItem = tmpCanjobUseItemivarmı.FirstOrDefault();
+                                    var searchedItem = prevOprLotList.FirstOrDefault();
                                     if (searchedItem != null)
                                     {
                                         DateTime endDate = searchedItem.EndDate;
@@ -1532,7 +1532,7 @@ namespace Dorlevel.Schedule
                                 }
                                 else
                                 {
-                                    throw new BaseAlgorithmException("Ön ihtiyacı karşılayacak " + prevOpr1.Code + " kodlu operasyonun hesaplanan kullanılabilir miktarı ile kullanılabilir iş parcacıklarının miktarlarının toplamında uyumsuzluk tespit edilmiştir", "CheckPreRequrimentsFindCandidateJobUsageAndAvailableTimes");
+                                    throw new BaseAlgorithmException("Ön ihtiyacı karşılayacak " + prevOpr.Code + " kodlu operasyonun hesaplanan kullanılabilir miktarı ile kullanılabilir iş parcacıklarının miktarlarının toplamında uyumsuzluk tespit edilmiştir", "CheckPreRequrimentsFindCandidateJobUsageAndAvailableTimes");
                                 }
                             }
                             else
@@ -2345,15 +2345,15 @@ namespace Dorlevel.Schedule
             {
                 return MinStartTime;
             }
-            DateTime first2 = first;
-            IAvailableTime avtItem = atlForNext.GetNextAvailableTimeAfterTime(first2);
+            DateTime movedFirst = first;
+            IAvailableTime avtItem = atlForNext.GetNextAvailableTimeAfterTime(movedFirst);
             double totalSetupTime = 0;
-            if (avtItem.StartTime > first2)
+            if (avtItem.StartTime > movedFirst)
             {
-                DateTime tmpStartTime2 = first2;
+                DateTime tmpStartTime2 = movedFirst;
                 TimeSpan ts = avtItem.StartTime - tmpStartTime2;
                 totalSetupTime += (int)ts.TotalMilliseconds;
-                first2 = atlForPrev.GetPrevAvailableTimeBeforeTime(avtItem.StartTime).EndTime;
+                movedFirst = atlForPrev.GetPrevAvailableTimeBeforeTime(avtItem.StartTime).EndTime;
             }
             if (avtItem.EndTime >= last && totalSetupTime == 0)
             {
@@ -2367,10 +2367,10 @@ namespace Dorlevel.Schedule
                 totalSetupTime += (int)ts.TotalMilliseconds;
             }
 
-            DateTime dtStart = first2.AddMilliseconds(-1 * totalSetupTime);
+            DateTime dtStart = movedFirst.AddMilliseconds(-1 * totalSetupTime);
             if (dtStart > MinStartTime)
             {
-                DateTime newLast = first2;
+                DateTime newLast = movedFirst;
                 return InternalFindNewStarTimeByDetachedSetup(MinStartTime, dtStart, newLast, atlForNext, atlForPrev);
             }
             return MinStartTime;
@@ -2613,9 +2613,9 @@ namespace Dorlevel.Schedule
                 // batches; they are removed here. Only entries of this machine added after the
                 // search began are removed, from the end of the list back. Entries the operation
                 // already had, on this or another machine, stay.
-                var tmpJsiEnd = activeJobOperationMachine.Code;
+                var machineCode = activeJobOperationMachine.Code;
                 var lastScheduleInfoList = Operation.ScheduleInfoList;
-                while (lastScheduleInfoList.JobScheduleInfoCount > jsiCountBeforeSearch && lastScheduleInfoList.GetScheduleInfo(lastScheduleInfoList.JobScheduleInfoCount - 1).MachineCode == tmpJsiEnd)
+                while (lastScheduleInfoList.JobScheduleInfoCount > jsiCountBeforeSearch && lastScheduleInfoList.GetScheduleInfo(lastScheduleInfoList.JobScheduleInfoCount - 1).MachineCode == machineCode)
                 {
                     Operation.ScheduleInfoList.RemoveScheduleInfoAt(lastScheduleInfoList.JobScheduleInfoCount - 1);
                 }
@@ -3046,8 +3046,8 @@ namespace Dorlevel.Schedule
                                 nextSubcontractorLogisticList = nextDeparture != null ? nextDeparture.ReverseSubcontractorLogisticList : null;
                                 if (nextSubcontractorLogisticList != null && nextSubcontractorLogisticList.SubcontractorLogisticCount > 0)
                                 {
-                                    DateTime EndTime2 = BaseUtility.GetDateFromSubContractorLogisticAfterTime(nextSubcontractorLogisticList.GetSubcontractorLogistic(0), BaseTime);
-                                    List<AvailableTimeClass> AvailableTimeItemsTmp = this.IntersectAvailableTimeOfMachineAndProdResourcesForSubContractorWithEndTime(ref BaseTime, EndTime2, ProducibleQuantity, TScheduleInfoType.sitSchedule);
+                                    DateTime returnArrival = BaseUtility.GetDateFromSubContractorLogisticAfterTime(nextSubcontractorLogisticList.GetSubcontractorLogistic(0), BaseTime);
+                                    List<AvailableTimeClass> AvailableTimeItemsTmp = this.IntersectAvailableTimeOfMachineAndProdResourcesForSubContractorWithEndTime(ref BaseTime, returnArrival, ProducibleQuantity, TScheduleInfoType.sitSchedule);
                                     if (AvailableTimeItemsTmp != null)
                                     {
                                         this.FindUsedCandidateJobUsages(activeJobOperation, preReqNearestCanjobUsageItemListDic, ProducibleQuantity, UsedCandidateJobList, AvailableTimeItemsTmp);
