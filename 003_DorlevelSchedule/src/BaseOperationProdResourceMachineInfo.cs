@@ -2350,8 +2350,7 @@ namespace Dorlevel.Schedule
             double totalSetupTime = 0;
             if (avtItem.StartTime > movedFirst)
             {
-                DateTime tmpStartTime2 = movedFirst;
-                TimeSpan ts = avtItem.StartTime - tmpStartTime2;
+                TimeSpan ts = avtItem.StartTime - movedFirst;
                 totalSetupTime += (int)ts.TotalMilliseconds;
                 movedFirst = atlForPrev.GetPrevAvailableTimeBeforeTime(avtItem.StartTime).EndTime;
             }
@@ -2370,8 +2369,7 @@ namespace Dorlevel.Schedule
             DateTime dtStart = movedFirst.AddMilliseconds(-1 * totalSetupTime);
             if (dtStart > MinStartTime)
             {
-                DateTime newLast = movedFirst;
-                return InternalFindNewStarTimeByDetachedSetup(MinStartTime, dtStart, newLast, atlForNext, atlForPrev);
+                return InternalFindNewStarTimeByDetachedSetup(MinStartTime, dtStart, movedFirst, atlForNext, atlForPrev);
             }
             return MinStartTime;
         }
@@ -2959,13 +2957,11 @@ namespace Dorlevel.Schedule
                     if (DateTime.Compare(lastAvailableTime.EndTime, lastArrival) == -1)
                     {
                         IAvailableTime atlItem = AvailableMachine.AvailableTimeList.GetNextAvailableTimeAfterTimeOnClean(lastAvailableTime.EndTime);
-                        int insertIndex = 0;
                         while (atlItem.EndTime < lastArrival)
                         {
                             avtItem = new AvailableTimeClass(atlItem.StartTime, atlItem.EndTime, TScheduleInfoType.sitSchedule, 0);
                             avtItem.UseForAvailability = false;
                             tmpAvailableTimeItems.Add(avtItem);
-                            insertIndex++;
                             atlItem = AvailableMachine.AvailableTimeList.GetNextAvailableTimeAfterTimeOnClean(atlItem.EndTime);
                         }
                         if (atlItem.StartTime < lastArrival)
@@ -3425,8 +3421,7 @@ namespace Dorlevel.Schedule
         {
             CandidateUsageClass retValue = null;
             bool IsSmaller = false;
-            int Index = 0;
-            Index = BinarySearch(list, BaseTime);
+            int Index = BinarySearch(list, BaseTime);
             for (int i = Index; i < list.Count; i++)
             {
                 CandidateUsageClass item = list[i];
