@@ -1631,7 +1631,7 @@ namespace Dorlevel.Schedule
                         FuzzyValueList.Calculate(fpItem.Value, fpItem.Key, MachineItem.Priority);
                         break;
                     case TFuzzyValueFor.fvfLessThanSetupTime:
-                        FuzzyValueList.Calculate(fpItem.Value, fpItem.Key, Utils.ConvertTimeTo(Math.Ceiling(this.SetupTimeAsMilliSecond / 1000), TTimeUnit.tuSecond, TTimeUnit.tuMinute));
+                        FuzzyValueList.Calculate(fpItem.Value, fpItem.Key, Utils.ConvertTimeTo(Math.Ceiling(this.SetupTimeAsMilliSecond / BaseUtility.MSecsPerSec), TTimeUnit.tuSecond, TTimeUnit.tuMinute));
                         break;
                     case TFuzzyValueFor.fvfLessThanTardiness:
                         FuzzyValueList.Calculate(fpItem.Value, fpItem.Key, TardinessAsHour);
@@ -1881,7 +1881,7 @@ namespace Dorlevel.Schedule
                     DateTime Start = AvailableTimeItems.First().StartTime;
                     DateTime End = AvailableTimeItems.Last().EndTime;
                     TimeSpan timeSpan = End - Start;
-                    if (Utils.CompareValue(timeSpan.TotalMilliseconds, 1000, Utils.cnsCompareMillisecondsEpsilonValue) > 0)
+                    if (Utils.CompareValue(timeSpan.TotalMilliseconds, BaseUtility.MSecsPerSec, Utils.cnsCompareMillisecondsEpsilonValue) > 0)
                     {
                         IAvailableTimeList atl = MachineItem.AvailableTimeList;
                         if (atl != null)
