@@ -177,7 +177,7 @@ namespace Dorlevel.Schedule
         /// </summary>
         public static double ConvertTimeToMilliSecond(double Time, TTimeUnit TimeUnit)
         {
-            return Math.Round(ConvertTimeToSecond(Time, TimeUnit) * 1000);
+            return Math.Round(ConvertTimeToSecond(Time, TimeUnit) * BaseUtility.MSecsPerSec);
         }
 
         /// <summary>
