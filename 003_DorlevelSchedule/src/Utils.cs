@@ -1233,9 +1233,9 @@ namespace Dorlevel.Schedule
                                                 tempUsedQuantity = tempUsedQuantity - avtItem.Quantity;
                                                 // The rest of the overflow is cut from the current
                                                 // item, so the kept total becomes a whole number of
-                                                // lots. doit2 also pulls the item's end time in
-                                                // proportionally.
-                                                doit2(avtItem, milliseconds_2, OperationProdResourceMachineInfoItem);
+                                                // lots. TrimAvailableTime also pulls the item's end
+                                                // time in proportionally.
+                                                TrimAvailableTime(avtItem, milliseconds_2, OperationProdResourceMachineInfoItem);
 
                                                 // If the item still holds quantity, it is kept and
                                                 // the loop stops here. If nothing is left, ai steps
@@ -1333,7 +1333,7 @@ namespace Dorlevel.Schedule
 
                                                     }
                                                     tempUsedQuantity = tempUsedQuantity - avtItem.Quantity;
-                                                    doit2(avtItem, milliseconds_2, OperationProdResourceMachineInfoItem);
+                                                    TrimAvailableTime(avtItem, milliseconds_2, OperationProdResourceMachineInfoItem);
                                                     if (Utils.CompareValue(avtItem.Quantity, 0, cnsCompareEpsilonValue) > 0)
                                                     {
                                                         tempUsedQuantity = tempUsedQuantity + avtItem.Quantity;
@@ -1581,7 +1581,7 @@ namespace Dorlevel.Schedule
         /// min with kalan 20 leave 10 units ending 20 min after the start. Items at or below the
         /// epsilon are left unchanged.
         /// </summary>
-        private static void doit2(AvailableTimeClass avtItem, double kalan, BaseOperationProdResourceMachineInfo OperationProdResourceMachineInfoItem)
+        private static void TrimAvailableTime(AvailableTimeClass avtItem, double kalan, BaseOperationProdResourceMachineInfo OperationProdResourceMachineInfoItem)
         {
             if (Utils.CompareValue(avtItem.Quantity, 0, cnsCompareEpsilonValue) > 0)
             {
@@ -1680,7 +1680,7 @@ namespace Dorlevel.Schedule
                             // after MinStartTime up to the reference moment, times its output per
                             // millisecond. A machine with no such window is not added to
                             // oprmiMachineCollection and takes no part in the distribution.
-                            double capacity = recursiveFunc(pMaxStartDateofAlternativeMachines,
+                            double capacity = OpenTimeUntil(pMaxStartDateofAlternativeMachines,
                                                             alternativeOprmi.MachineItem.AvailableTimeList,
                                                             avt) * capfactor;
 
@@ -2037,7 +2037,7 @@ namespace Dorlevel.Schedule
         /// 08:00–09:00 and 09:30–11:00, with the moment at 10:00, give 1 h + 30 min = 5,400,000 ms.
         /// The recursion depth equals the number of windows before that moment.
         /// </summary>
-        private static double recursiveFunc(DateTime pMaxStartDateofAlternativeMachines,
+        private static double OpenTimeUntil(DateTime pMaxStartDateofAlternativeMachines,
                                             IAvailableTimeList pAvailableTimeList,
                                             IAvailableTime pAvt)
         {
@@ -2059,14 +2059,14 @@ namespace Dorlevel.Schedule
             catch(Exception ex)
             {
                 throw new BaseAlgorithmException("Makine için " + pAvt.EndTime.ToString() + " zamanından sonraki uygun zamanın bulunması işleminde hata",
-                                                 "recursiveFunc",
+                                                 "OpenTimeUntil",
                                                  ex);
             }
 
             // A null next window ends the sum with what was collected so far.
             if (pAvt != null)
             {
-                millisecond += recursiveFunc(pMaxStartDateofAlternativeMachines, pAvailableTimeList, pAvt);
+                millisecond += OpenTimeUntil(pMaxStartDateofAlternativeMachines, pAvailableTimeList, pAvt);
             }
             return millisecond;
         }
