@@ -1186,16 +1186,16 @@ namespace Dorlevel.Schedule
                                     {
                                         if (avtItem.StartTime < OperationProdResourceMachineInfoItem.OperationItem.OperationalDueDate)
                                         {
-                                            // anterior is the quantity of all items sharing this
+                                            // groupQuantity is the quantity of all items sharing this
                                             // item's mainAvtItem before trimming, and it is the
                                             // base for rescaling usedCandidates below. Without
                                             // prerequisites it stays 0, and a zero base leaves the
                                             // candidates untouched.
-                                            double anterior = 0;
+                                            double groupQuantity = 0;
                                             if (pHasPreRequirement
                                                 && OperationProdResourceMachineInfoItem.AvailableTimeItems.Any(x => x.mainAvtItem == avtItem.mainAvtItem))
                                             {
-                                                anterior = OperationProdResourceMachineInfoItem.AvailableTimeItems
+                                                groupQuantity = OperationProdResourceMachineInfoItem.AvailableTimeItems
                                                                         .Where(x => x.mainAvtItem == avtItem.mainAvtItem)
                                                                             .Sum(x => x.Quantity);
                                             }
@@ -1212,30 +1212,29 @@ namespace Dorlevel.Schedule
                                             }
 
                                             tempUsedQuantity += avtItem.Quantity;
-                                            // milliseconds_2 holds a quantity: the part of the
-                                            // kept total past the last whole lot of
-                                            // QuantityToNextOperation. Example: lot 50 with 120
-                                            // kept gives 20.
-                                            double milliseconds_2 = (tempUsedQuantity) % OperationProdResourceMachineInfoItem.QuantityToNextOperation;
+                                            // overflowQuantity is the part of the kept total
+                                            // past the last whole lot of QuantityToNextOperation.
+                                            // Example: lot 50 with 120 kept gives 20.
+                                            double overflowQuantity = (tempUsedQuantity) % OperationProdResourceMachineInfoItem.QuantityToNextOperation;
                                             // Whole items that fit inside that overflow are
                                             // dropped from the end by walking ai back. The first
                                             // item is never dropped by this loop, because of the
                                             // ai > 0 condition.
-                                            while (Utils.CompareValue(milliseconds_2 - avtItem.Quantity, 0, cnsCompareEpsilonValue) >= 0 && (ai > 0))
+                                            while (Utils.CompareValue(overflowQuantity - avtItem.Quantity, 0, cnsCompareEpsilonValue) >= 0 && (ai > 0))
                                             {
-                                                milliseconds_2 = milliseconds_2 - avtItem.Quantity;
+                                                overflowQuantity = overflowQuantity - avtItem.Quantity;
                                                 tempUsedQuantity = tempUsedQuantity - avtItem.Quantity;
                                                 ai--;
                                                 avtItem = OperationProdResourceMachineInfoItem.AvailableTimeItems.ElementAt(ai);
                                             }
-                                            if (Utils.CompareValue(milliseconds_2, 0, cnsCompareEpsilonValue) > 0)
+                                            if (Utils.CompareValue(overflowQuantity, 0, cnsCompareEpsilonValue) > 0)
                                             {
                                                 tempUsedQuantity = tempUsedQuantity - avtItem.Quantity;
                                                 // The rest of the overflow is cut from the current
                                                 // item, so the kept total becomes a whole number of
                                                 // lots. TrimAvailableTime also pulls the item's end
                                                 // time in proportionally.
-                                                TrimAvailableTime(avtItem, milliseconds_2, OperationProdResourceMachineInfoItem);
+                                                TrimAvailableTime(avtItem, overflowQuantity, OperationProdResourceMachineInfoItem);
 
                                                 // If the item still holds quantity, it is kept and
                                                 // the loop stops here. If nothing is left, ai steps
@@ -1247,22 +1246,22 @@ namespace Dorlevel.Schedule
                                                         && OperationProdResourceMachineInfoItem.AvailableTimeItems
                                                                         .Any(x => x.mainAvtItem == avtItem.mainAvtItem && x.EndTime <= avtItem.EndTime))
                                                     {
-                                                        double anterior_2 = OperationProdResourceMachineInfoItem.AvailableTimeItems
+                                                        double trimmedGroupQuantity = OperationProdResourceMachineInfoItem.AvailableTimeItems
                                                                                     .Where(x => x.mainAvtItem == avtItem.mainAvtItem && x.EndTime <= avtItem.EndTime)
                                                                                         .Sum(x => x.Quantity);
 
-                                                        if ((anterior_2 > 0) && (avtItem.mainAvtItem != null))
+                                                        if ((trimmedGroupQuantity > 0) && (avtItem.mainAvtItem != null))
                                                         {
                                                             foreach (var cu in avtItem.mainAvtItem.usedCandidates)
                                                             {
-                                                                if (anterior > 0)
+                                                                if (groupQuantity > 0)
                                                                 {
                                                                     // usedCandidates quantities are scaled by the share
                                                                     // of the mainAvtItem quantity that survived
-                                                                    // trimming, anterior_2 / anterior. Example: 100
-                                                                    // before and 60 after turns a candidate of 40 into
-                                                                    // 24.
-                                                                    cu.Quantity = cu.Quantity * (anterior_2 / anterior);
+                                                                    // trimming, trimmedGroupQuantity / groupQuantity.
+                                                                    // Example: 100 before and 60 after turns a
+                                                                    // candidate of 40 into 24.
+                                                                    cu.Quantity = cu.Quantity * (trimmedGroupQuantity / groupQuantity);
                                                                 }
                                                             }
                                                         }
@@ -1279,16 +1278,16 @@ namespace Dorlevel.Schedule
                                                 && OperationProdResourceMachineInfoItem
                                                             .AvailableTimeItems.Any(x => x.mainAvtItem == avtItem.mainAvtItem && x.EndTime <= avtItem.EndTime))
                                             {
-                                                double anterior_3 = OperationProdResourceMachineInfoItem.AvailableTimeItems
+                                                double keptGroupQuantity = OperationProdResourceMachineInfoItem.AvailableTimeItems
                                                                             .Where(x => x.mainAvtItem == avtItem.mainAvtItem && x.EndTime <= avtItem.EndTime)
                                                                                 .Sum(x => x.Quantity);
-                                                if ((anterior_3 > 0) && (avtItem.mainAvtItem != null))
+                                                if ((keptGroupQuantity > 0) && (avtItem.mainAvtItem != null))
                                                 {
                                                     foreach (var cu in avtItem.mainAvtItem.usedCandidates)
                                                     {
-                                                        if (anterior > 0)
+                                                        if (groupQuantity > 0)
                                                         {
-                                                            cu.Quantity = cu.Quantity * (anterior_3 / anterior);
+                                                            cu.Quantity = cu.Quantity * (keptGroupQuantity / groupQuantity);
                                                         }
                                                     }
                                                 }
@@ -1305,35 +1304,35 @@ namespace Dorlevel.Schedule
                                             {
                                                 ai--;
                                                 avtItem = OperationProdResourceMachineInfoItem.AvailableTimeItems.ElementAt(ai);
-                                                double milliseconds_2 = (tempUsedQuantity) % OperationProdResourceMachineInfoItem.QuantityToNextOperation;
-                                                while ((Utils.CompareValue(milliseconds_2 - avtItem.Quantity, 0, cnsCompareEpsilonValue) >= 0)
+                                                double overflowQuantity = (tempUsedQuantity) % OperationProdResourceMachineInfoItem.QuantityToNextOperation;
+                                                while ((Utils.CompareValue(overflowQuantity - avtItem.Quantity, 0, cnsCompareEpsilonValue) >= 0)
                                                         && (ai > 0))
                                                 {
-                                                    milliseconds_2 = milliseconds_2 - avtItem.Quantity;
+                                                    overflowQuantity = overflowQuantity - avtItem.Quantity;
                                                     tempUsedQuantity = tempUsedQuantity - avtItem.Quantity;
                                                     ai--;
                                                     avtItem = OperationProdResourceMachineInfoItem.AvailableTimeItems.ElementAt(ai);
                                                 }
                                                 // A negative overflow means there is nothing to
                                                 // trim. Items up to ai are kept as they are.
-                                                if (Utils.CompareValue(milliseconds_2, 0, cnsCompareEpsilonValue) < 0)
+                                                if (Utils.CompareValue(overflowQuantity, 0, cnsCompareEpsilonValue) < 0)
                                                 {
                                                     break;
                                                 }
                                                 else
                                                 {
-                                                    double anterior = 0;
+                                                    double groupQuantity = 0;
                                                     if (pHasPreRequirement
                                                         && OperationProdResourceMachineInfoItem
                                                                 .AvailableTimeItems.Any(x => x.mainAvtItem == avtItem.mainAvtItem))
                                                     {
-                                                        anterior = OperationProdResourceMachineInfoItem.AvailableTimeItems
+                                                        groupQuantity = OperationProdResourceMachineInfoItem.AvailableTimeItems
                                                                         .Where(x => x.mainAvtItem == avtItem.mainAvtItem)
                                                                             .Sum(x => x.Quantity);
 
                                                     }
                                                     tempUsedQuantity = tempUsedQuantity - avtItem.Quantity;
-                                                    TrimAvailableTime(avtItem, milliseconds_2, OperationProdResourceMachineInfoItem);
+                                                    TrimAvailableTime(avtItem, overflowQuantity, OperationProdResourceMachineInfoItem);
                                                     if (Utils.CompareValue(avtItem.Quantity, 0, cnsCompareEpsilonValue) > 0)
                                                     {
                                                         tempUsedQuantity = tempUsedQuantity + avtItem.Quantity;
@@ -1341,16 +1340,16 @@ namespace Dorlevel.Schedule
                                                             && OperationProdResourceMachineInfoItem
                                                                 .AvailableTimeItems.Any(x => x.mainAvtItem == avtItem.mainAvtItem && x.EndTime <= avtItem.EndTime))
                                                         {
-                                                            double anterior_2 = OperationProdResourceMachineInfoItem.AvailableTimeItems
+                                                            double trimmedGroupQuantity = OperationProdResourceMachineInfoItem.AvailableTimeItems
                                                                                     .Where(x => x.mainAvtItem == avtItem.mainAvtItem && x.EndTime <= avtItem.EndTime)
                                                                                         .Sum(x => x.Quantity);
-                                                            if ((anterior_2 > 0) && (avtItem.mainAvtItem != null))
+                                                            if ((trimmedGroupQuantity > 0) && (avtItem.mainAvtItem != null))
                                                             {
                                                                 foreach (var cu in avtItem.mainAvtItem.usedCandidates)
                                                                 {
-                                                                    if (anterior > 0)
+                                                                    if (groupQuantity > 0)
                                                                     {
-                                                                        cu.Quantity = cu.Quantity * (anterior_2 / anterior);
+                                                                        cu.Quantity = cu.Quantity * (trimmedGroupQuantity / groupQuantity);
                                                                     }
                                                                 }
                                                             }
