@@ -2333,19 +2333,19 @@ namespace Dorlevel.Schedule
         /// </summary>
         public static double GetMakinesizBirimUretimSuresi(IOperation Operation)
         {
-            double aa = 0; double tt = 0;
+            double totalMilliseconds = 0; double totalQuantity = 0;
             for (int i = 0; i < Operation.ScheduleInfoList.JobScheduleInfoCount; i++)
             {
                 IJobScheduleInfo si = Operation.ScheduleInfoList.GetScheduleInfo(i);
 
                 if (si.ScheduleInfoType == ScheduleDataModel.TScheduleInfoType.sitSchedule)
                 {
-                    aa = aa + (si.EndDate - si.StartDate).TotalMilliseconds;
-                    tt = tt + si.OperationQuantity;
+                    totalMilliseconds = totalMilliseconds + (si.EndDate - si.StartDate).TotalMilliseconds;
+                    totalQuantity = totalQuantity + si.OperationQuantity;
                 }
             }
 
-            return Math.Truncate(aa / tt);
+            return Math.Truncate(totalMilliseconds / totalQuantity);
         }
 
         /// <summary>
@@ -2859,11 +2859,11 @@ namespace Dorlevel.Schedule
                                                                                        activeJobOperationMachine,
                                                                                        operationRunTime);
 
-                        // disableList holds the indexes of this machine's own non-UAK sitSchedule
+                        // batchStarts holds the indexes of this machine's own non-UAK sitSchedule
                         // records that open a batch. Records listed as followers in jsiIndexDic
                         // are left out, so a batch spread over several records counts once,
                         // through its first record.
-                        List<int> disableList = new List<int>();
+                        List<int> batchStarts = new List<int>();
 
                         for (int i = 0; i < scheduleinfoList.JobScheduleInfoCount; i++)
                         {
@@ -2872,18 +2872,18 @@ namespace Dorlevel.Schedule
                                 && !si.IsUAKRecord
                                 && !jsiIndexDic.Values.Any(x => x.Contains(i)))
                             {
-                                disableList.Add(i);
+                                batchStarts.Add(i);
                             }
                         }
 
-                        disableList = disableList.OrderBy(x => x).ToList();
+                        batchStarts = batchStarts.OrderBy(x => x).ToList();
 
                         tempProductionQuantity = 0;
                         DateTime startDate = DateTime.MinValue;
                         //jsiIndexDic.Values list jsiIndexDic.Keys sonraki item ların çözümlerini kolaylaştırıyor.
-                        for (int i = 0; i < disableList.Count; i++)
+                        for (int i = 0; i < batchStarts.Count; i++)
                         {
-                            int j = disableList.ElementAt(i);
+                            int j = batchStarts.ElementAt(i);
                             IJobScheduleInfo si = scheduleinfoList.GetScheduleInfo(j);
 
                             if (si != null)
@@ -2895,7 +2895,7 @@ namespace Dorlevel.Schedule
                                 tempProductionQuantity += si.OperationQuantity;
 
                                 if ((Utils.CompareValue(tempProductionQuantity, QuantityToNextOperationAsQuUnit1, cnsCompareEpsilonValue) > -1) ||
-                                    (i == (disableList.Count - 1) && Utils.CompareValue(tempProductionQuantity, 0, cnsCompareEpsilonValue) > 0))
+                                    (i == (batchStarts.Count - 1) && Utils.CompareValue(tempProductionQuantity, 0, cnsCompareEpsilonValue) > 0))
                                 {
                                         cju = new CandidateUsageClass(activeJob,
                                                                       activeJobOperation,
@@ -3163,7 +3163,7 @@ namespace Dorlevel.Schedule
             List<CandidateUsageClass> cjuListResult = new List<CandidateUsageClass>();
 
             bool isFirst = true;
-            bool isLast = true;
+            bool noLotYet = true;
             double opStartQuantity;
             double tempProductionQuantity = 0;
             CandidateUsageClass cju;
@@ -3265,9 +3265,9 @@ namespace Dorlevel.Schedule
                                         cju.StartDate = processStartDate;
                                         if (isFirst)
                                         {
-                                            if (isLast)
+                                            if (noLotYet)
                                             {
-                                                // isLast stays true only until the first lot of the
+                                                // noLotYet stays true only until the first lot of the
                                                 // whole operation, so that lot alone carries the
                                                 // RunTime term. When at least one unit was carried
                                                 // in, only cycle time for the units still missing is
@@ -3289,7 +3289,7 @@ namespace Dorlevel.Schedule
                                                                                                 runTimeAsMilliSeconds * (1 - opStartQuantity));
 
                                                 }
-                                                isLast = false;
+                                                noLotYet = false;
                                             }
                                             else
                                             {
