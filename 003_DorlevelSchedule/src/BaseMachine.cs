@@ -463,15 +463,13 @@ namespace Dorlevel.Schedule
         {
             try
             {
-                IAvailableTimeList pAvailableTimeList = AvailableTimeList;
-
-                if (pAvailableTimeList != null)
+                if (AvailableTimeList != null)
                 {
                     IAvailableTime ative = null;
 
                     try
                     {
-                        ative = pAvailableTimeList.GetNextAvailableTimeAfterTime(ControlTime);
+                        ative = AvailableTimeList.GetNextAvailableTimeAfterTime(ControlTime);
                     }
                     catch (Exception ex)
                     {

@@ -559,8 +559,7 @@ namespace Dorlevel.Schedule
                                                                         // Other machines go only into the group keyed by the
                                                                         // start machine code as a string, the same keys used
                                                                         // for machine codes above, not into MachineList.
-                                                                        int tmpStartMachineCode = wc.FlowShopStartMachineCode;
-                                                                        string masterMachineCode = tmpStartMachineCode.ToString();
+                                                                        string masterMachineCode = wc.FlowShopStartMachineCode.ToString();
                                                                         if (InlineMachineDic.ContainsKey(masterMachineCode))
                                                                         {                                                                      
                                                                             List<BaseMachine> relatedMacMap = InlineMachineDic[masterMachineCode];
@@ -1111,7 +1110,7 @@ namespace Dorlevel.Schedule
                             }
                             else
                             {
-                                BaseMachine tmpMac = MachineList.Where(x => x.code == mc.Code).Select(m => m).FirstOrDefault();
+                                BaseMachine tmpMac = MachineList.Where(x => x.code == mc.Code).FirstOrDefault();
                                 if (tmpMac != null)
                                 {
                                     List<CandidateUsageClass> CandidateJobUsageList = GetLotValueListUtility(prevOprmi.ScheduleData, prevOprmi.Job.JobItem, prevOprmi.Operation, prevOprmi.Job.Product, false, prevOprmi.Job.ProductionOrder.Number);
@@ -1650,17 +1649,14 @@ namespace Dorlevel.Schedule
 
         private static DateTime GetNextDateOfSubContractor(IMachine pMachine, IAvailableTimeList pAvailableTimeList, DateTime pDate, ISubcontractorLogistic nextSubContractorLogistic)
         {
-            // pDate is replaced right away by the date from the logistic entry.
-            DateTime resultDate = pDate;
-            resultDate = GetDateFromSubContractorLogisticAfterTime(nextSubContractorLogistic, pDate);
+            DateTime resultDate = GetDateFromSubContractorLogisticAfterTime(nextSubContractorLogistic, pDate);
             IAvailableTime avt = pAvailableTimeList.GetNextAvailableTimeAfterTime(resultDate);
             return avt != null ? avt.StartTime : resultDate;
         }
 
         private static DateTime GetPrevDateOfSubContractor(IMachine pMachine, IAvailableTimeList pAvailableTimeList, DateTime pDate, ISubcontractorLogistic preSubContractorLogistic)
         {
-            DateTime resultDate = pDate;
-            resultDate = GetDateFromSubContractorLogisticBeforeTime(preSubContractorLogistic, pDate);
+            DateTime resultDate = GetDateFromSubContractorLogisticBeforeTime(preSubContractorLogistic, pDate);
             IAvailableTime avt = pAvailableTimeList.GetPrevAvailableTimeBeforeTime(resultDate);
             return avt != null ? avt.EndTime : resultDate;
         }

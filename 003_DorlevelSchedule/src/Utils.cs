@@ -494,10 +494,8 @@ namespace Dorlevel.Schedule
                                     // earlier time, adds 7 days. Example: departure day 5 at 16:00
                                     // and arrival day 1 at 08:00 give (1 − 5 + 7) × 24 h − 8 h =
                                     // 64 h = 230,400,000 ms.
-                                    double ts = ConvertTimeToMilliSecond((arr.DayOfWeek - dep.DayOfWeek + DayoftheWeek) * 24, TTimeUnit.tuHour) +
+                                    return ConvertTimeToMilliSecond((arr.DayOfWeek - dep.DayOfWeek + DayoftheWeek) * 24, TTimeUnit.tuHour) +
                                                     (arr.Time - dep.Time).TotalMilliseconds;
-
-                                    return ts;
                                 }
                             }
                         }
@@ -924,7 +922,6 @@ namespace Dorlevel.Schedule
                 // before the passes and is not refreshed.
                 var OprJobDic =
                     lst.GroupBy(x => x.OperationItem)
-                       .Select(group => group)
                        .ToDictionary(g => g.Key,
                                      g => g.GroupBy(x => x.MachineItem.Machine.Code)
                                            .ToDictionary(x => x.Key, x => x.ToList()));
