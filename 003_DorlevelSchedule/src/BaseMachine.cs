@@ -465,18 +465,18 @@ namespace Dorlevel.Schedule
             {
                 if (AvailableTimeList != null)
                 {
-                    IAvailableTime ative = null;
+                    IAvailableTime nextAvt = null;
 
                     try
                     {
-                        ative = AvailableTimeList.GetNextAvailableTimeAfterTime(ControlTime);
+                        nextAvt = AvailableTimeList.GetNextAvailableTimeAfterTime(ControlTime);
                     }
                     catch (Exception ex)
                     {
                         throw new BaseAlgorithmException(SampleMachine.MachineInfo.Code + " makinesi için " + ControlTime.ToString() + " zamanından sonraki uygun zamanın bulunması işleminde hata", "UpdateMachineAvailableTimeAfterSchedule", ex);
                     }
 
-                    if (ative != null)
+                    if (nextAvt != null)
                     {
                         // Only normal machines are checked against scheduled jobs. Other types
                         // take the slot start directly.
@@ -486,25 +486,25 @@ namespace Dorlevel.Schedule
 
                             // iseYarayanCikis receives the time to retry from. The recursion ends
                             // only once it moves past every occupied slot.
-                            if (BaseUtility.IsItInScheduledJob(SampleMachine, null, ative.StartTime, ative.EndTime, ref iseYarayanCikis))
+                            if (BaseUtility.IsItInScheduledJob(SampleMachine, null, nextAvt.StartTime, nextAvt.EndTime, ref iseYarayanCikis))
                             {
                                 UpdateMachineAvailableTimeAfterSchedule(iseYarayanCikis);//Makinenin çalışır durumda olduğunu varsayarak yeniden bu fonksiyonu çağır
                                 return ;
                             }
-                            else if (BaseUtility.AnyScheduledJobBeetwenDatetimes(SampleMachine, null, ative.StartTime, ative.EndTime, ref iseYarayanCikis))
+                            else if (BaseUtility.AnyScheduledJobBeetwenDatetimes(SampleMachine, null, nextAvt.StartTime, nextAvt.EndTime, ref iseYarayanCikis))
                             {
                                 UpdateMachineAvailableTimeAfterSchedule(iseYarayanCikis);//Makinenin çalışır durumda olduğunu varsayarak yeniden bu fonksiyonu çağır
                                 return ;
                             }
                             else
                             {
-                                this.availableTime = ative.StartTime;//Makine çalışır durumda
+                                this.availableTime = nextAvt.StartTime;//Makine çalışır durumda
                                 return;
                             }
                         }
                         else
                         {//Safday olduğu için çalışıyor olarak belirlenmiştir.
-                            this.availableTime = ative.StartTime;//Makine çalışır durumda
+                            this.availableTime = nextAvt.StartTime;//Makine çalışır durumda
                             return ;
                         }
                     }

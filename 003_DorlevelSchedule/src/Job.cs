@@ -139,7 +139,7 @@ namespace Dorlevel.Schedule
                                 IProdResourceUsageList prl = fixedOperation.ProdResourceUsageList;
                                 // Null usages and usages without a resource are skipped. Every
                                 // other resource becomes a fixed resource entry keeping its SetNo.
-                                for (int prOrder = prl.ProdResourceUsageCount, j = 0; j < prOrder; j++)
+                                for (int prCount = prl.ProdResourceUsageCount, j = 0; j < prCount; j++)
                                 {
                                     IProdResourceUsage pr = prl.GetProdResourceUsage(j);
                                     if (pr != null)

@@ -169,9 +169,9 @@ namespace Dorlevel.Schedule
                                 {
                                     // A null usage, resource or resource info aborts, so a uak
                                     // record is only added with its full list of resource codes.
-                                    for (int k = pruList.ProdResourceUsageCount, poscW = 0; poscW < k; poscW++)
+                                    for (int k = pruList.ProdResourceUsageCount, pruIndex = 0; pruIndex < k; pruIndex++)
                                     {
-                                        IProdResourceUsage pru = pruList.GetProdResourceUsage(poscW);
+                                        IProdResourceUsage pru = pruList.GetProdResourceUsage(pruIndex);
                                         if (pru != null)
                                         {
                                             IProdResource pr = pru.ProdResource;
@@ -194,7 +194,7 @@ namespace Dorlevel.Schedule
                                         }
                                         else
                                         {
-                                            throw new BaseAlgorithmException("pruList.GetProdResourceUsage(" + poscW.ToString() + ") nesnesine erişilemiyor", "PrepareUakInfoList");
+                                            throw new BaseAlgorithmException("pruList.GetProdResourceUsage(" + pruIndex.ToString() + ") nesnesine erişilemiyor", "PrepareUakInfoList");
                                         }
                                     }
                                 }
@@ -231,7 +231,7 @@ namespace Dorlevel.Schedule
         {
             try
             {
-                for (int jsiPos = jsiList.JobScheduleInfoCount, j = 0; j < jsiPos; j++)
+                for (int jsiCount = jsiList.JobScheduleInfoCount, j = 0; j < jsiCount; j++)
                 {
                     IJobScheduleInfo jsi = jsiList.GetScheduleInfo(j);
                     if (jsi != null)

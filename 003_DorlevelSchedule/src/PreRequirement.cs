@@ -216,22 +216,22 @@ namespace Dorlevel.Schedule
                             List<CandidateUsageClass> clValueList = BaseUtility.GetLotValueListUtility(ScheduleData, iJob, pOperation, cj.Job.Product, false, cj.Job.ProductionOrder.Number);
                             candidateJobUsageList.AddRange(clValueList);
 
-                            double usedTime = 0;
+                            double lotQuantity = 0;
                             if (clValueList.Count > 0)
                             {
-                                usedTime = clValueList.Sum(x => x.Quantity);
+                                lotQuantity = clValueList.Sum(x => x.Quantity);
                             }
 
                             double usedQuantity;
                             // Takes the smaller of the open requirement and the candidate's total,
                             // so an open 70 with lots of 50 leaves 20.
-                            if (Utils.CompareValue(RequirementQuantity, usedTime, Utils.cnsCompareEpsilonValue) < 0)
+                            if (Utils.CompareValue(RequirementQuantity, lotQuantity, Utils.cnsCompareEpsilonValue) < 0)
                             {
                                 usedQuantity = RequirementQuantity;
                             }
                             else
                             {
-                                usedQuantity = usedTime;
+                                usedQuantity = lotQuantity;
                             }
                             RequirementQuantity = RequirementQuantity - usedQuantity;
                         }
