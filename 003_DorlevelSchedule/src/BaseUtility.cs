@@ -489,20 +489,19 @@ namespace Dorlevel.Schedule
                             double totalRemainingTimesForClearJobAsMilliSeconds = 0;
                             double totalRemainingTimesBetweenOperationsAsMilliSeconds = 0;
                             DateTime maxClc_DeliveryDate = ScheduleData.StartDate.Date;
-                            Operation firstNotScheduledOperation = null;
-                            // After this loop the variable holds the last entry of OperationList,
-                            // not the first unscheduled one. The chain walk below starts from
-                            // there.
+                            Operation currentOperation = null;
+                            // After this loop the variable holds the last entry of OperationList.
+                            // The chain walk below starts from there.
                             for (int OperationOrder = 0; OperationOrder < OperationList.Count; OperationOrder++)
                             {
-                                firstNotScheduledOperation = OperationList[OperationOrder];
-                                if (firstNotScheduledOperation != null)
+                                currentOperation = OperationList[OperationOrder];
+                                if (currentOperation != null)
                                 {
                                     try
                                     {                                
-                                        if (!firstNotScheduledOperation.OperationItem.IsScheduled)
+                                        if (!currentOperation.OperationItem.IsScheduled)
                                         {                                            
-                                            IMachineList macList = firstNotScheduledOperation.OperationItem.MachineList;
+                                            IMachineList macList = currentOperation.OperationItem.MachineList;
                                             if (macList != null)
                                             {
                                                 for (int MachineOrder = 0; MachineOrder < macList.MachineCount; MachineOrder++)
@@ -514,7 +513,7 @@ namespace Dorlevel.Schedule
                                                         {
                                                         // A fixed operation is only placed on its fix
                                                         // machine.
-                                                        if (!firstNotScheduledOperation.isFixed || firstNotScheduledOperation.isFixed && machine.Code == firstNotScheduledOperation.FixMachineCode)
+                                                        if (!currentOperation.isFixed || currentOperation.isFixed && machine.Code == currentOperation.FixMachineCode)
                                                         {                                                                                                      
                                                          IWorkCenter wc = machine.WorkCenter;
                                                             if(wc!=null)
@@ -526,7 +525,7 @@ namespace Dorlevel.Schedule
                                                                 // InlineMachineDic under its own code.
                                                                 if (Utils.IsFirstMachineOfWorkCenter(machine, wc))
                                                                     {
-                                                                        CreateOrFindMachineAndPrepareOprmiList(ScheduleData, MachineList, machine, job, firstNotScheduledOperation);
+                                                                        CreateOrFindMachineAndPrepareOprmiList(ScheduleData, MachineList, machine, job, currentOperation);
                                                                         if (!InlineMachineDic.ContainsKey(machine.Code))
                                                                         {
                                                                             InlineMachineDic.Add(machine.Code, new List<BaseMachine>());
@@ -537,7 +536,7 @@ namespace Dorlevel.Schedule
                                                                         // With FlowShopStartMachineCode 0, the machine joins
                                                                         // MachineList and the group keyed "I##" plus the
                                                                         // work center code.
-                                                                        CreateOrFindMachineAndPrepareOprmiList(ScheduleData, MachineList, machine, job, firstNotScheduledOperation);                                                                        
+                                                                        CreateOrFindMachineAndPrepareOprmiList(ScheduleData, MachineList, machine, job, currentOperation);                                                                        
                                                                         if (InlineMachineDic.ContainsKey("I##" + wc.Code))
                                                                         {
                                                                             // The group is rebuilt without older entries of this
@@ -563,20 +562,20 @@ namespace Dorlevel.Schedule
                                                                         if (InlineMachineDic.ContainsKey(masterMachineCode))
                                                                         {                                                                      
                                                                             List<BaseMachine> relatedMacMap = InlineMachineDic[masterMachineCode];
-                                                                            CreateOrFindMachineAndPrepareOprmiList(ScheduleData, relatedMacMap, machine, job, firstNotScheduledOperation);
+                                                                            CreateOrFindMachineAndPrepareOprmiList(ScheduleData, relatedMacMap, machine, job, currentOperation);
                                                                         }
                                                                         else
                                                                         {                                                                       
                                                                             List<BaseMachine> relatedMacMap = new List<BaseMachine>();
                                                                       
-                                                                            CreateOrFindMachineAndPrepareOprmiList(ScheduleData, relatedMacMap ,machine, job, firstNotScheduledOperation);
+                                                                            CreateOrFindMachineAndPrepareOprmiList(ScheduleData, relatedMacMap ,machine, job, currentOperation);
                                                                             InlineMachineDic.Add(masterMachineCode, relatedMacMap);
                                                                         }
                                                                     }
                                                                 }
                                                                 else
                                                                 {
-                                                                    CreateOrFindMachineAndPrepareOprmiList(ScheduleData, MachineList, machine, job, firstNotScheduledOperation);
+                                                                    CreateOrFindMachineAndPrepareOprmiList(ScheduleData, MachineList, machine, job, currentOperation);
                                                                 }
                                                             }
                                                             else
@@ -587,8 +586,8 @@ namespace Dorlevel.Schedule
                                                         }
                                                         catch (Exception ex)
                                                         {
-                                                            RemoveOprmiItemsFromMachine(MachineList, machine.Code, firstNotScheduledOperation);
-                                                            ErrorList.Add(new BaseAlgorithmWarnings(job.ProductionOrder.Number, firstNotScheduledOperation.OperationItem.Code, job.ProductionOrder.Number + " numaralı işemrinin " + firstNotScheduledOperation.OperationItem.Code + " kodlu operasyonuyla ilgili operasyon-makine-kaynak kartezyenlerinin oluşturulması ve  yapılabileceği makinelerin çizelgeleyebileği işler listesine eklenmesi işleminde hata", "PrepareMachineList", ex));
+                                                            RemoveOprmiItemsFromMachine(MachineList, machine.Code, currentOperation);
+                                                            ErrorList.Add(new BaseAlgorithmWarnings(job.ProductionOrder.Number, currentOperation.OperationItem.Code, job.ProductionOrder.Number + " numaralı işemrinin " + currentOperation.OperationItem.Code + " kodlu operasyonuyla ilgili operasyon-makine-kaynak kartezyenlerinin oluşturulması ve  yapılabileceği makinelerin çizelgeleyebileği işler listesine eklenmesi işleminde hata", "PrepareMachineList", ex));
                                                         }
                                                     }
                                                     else
@@ -600,7 +599,7 @@ namespace Dorlevel.Schedule
                                                 // One sibling's run time stands for the whole
                                                 // operation, whichever machine it is on. Operations
                                                 // with no machine entries add nothing.
-                                                BaseOperationProdResourceMachineInfo tmpOprmi = firstNotScheduledOperation.siblingOprmiList.FirstOrDefault();
+                                                BaseOperationProdResourceMachineInfo tmpOprmi = currentOperation.siblingOprmiList.FirstOrDefault();
                                                 if (tmpOprmi != null)
                                                 {
                                                     totalRemainingTimesForClearJobAsMilliSeconds += tmpOprmi.RunTimeAsMilliSecond;                                                    
@@ -612,7 +611,7 @@ namespace Dorlevel.Schedule
                                             // Scheduled operations move the baseline to the latest
                                             // completion time. The slack is then measured from
                                             // that point, not from the schedule start.
-                                            DateTime tmpCompletionTime = firstNotScheduledOperation.OperationItem.CompletionTime;
+                                            DateTime tmpCompletionTime = currentOperation.OperationItem.CompletionTime;
                                             if (DateTime.Compare(maxClc_DeliveryDate, tmpCompletionTime) == -1)
                                             {
                                                 maxClc_DeliveryDate = tmpCompletionTime;
@@ -621,17 +620,17 @@ namespace Dorlevel.Schedule
                                     }
                                     catch (Exception ex)
                                     {
-                                        RemoveOprmiItemsFromOperationOnMachines(MachineList, firstNotScheduledOperation);
-                                        ErrorList.Add(new BaseAlgorithmWarnings(job.ProductionOrder.Number, firstNotScheduledOperation.OperationItem.Code, job.ProductionOrder.Number + " numaralı işemrinin " + firstNotScheduledOperation.OperationItem.Code + " kodlu operasyonuyla ilgili çizelgelenebileceği makinelerin testipi işleminde hata", "PrepareMachineList", ex));
+                                        RemoveOprmiItemsFromOperationOnMachines(MachineList, currentOperation);
+                                        ErrorList.Add(new BaseAlgorithmWarnings(job.ProductionOrder.Number, currentOperation.OperationItem.Code, job.ProductionOrder.Number + " numaralı işemrinin " + currentOperation.OperationItem.Code + " kodlu operasyonuyla ilgili çizelgelenebileceği makinelerin testipi işleminde hata", "PrepareMachineList", ex));
                                     }
                                 }
                             }
-                            if (firstNotScheduledOperation != null)
+                            if (currentOperation != null)
                             {
                                 // Adds run times of operations chained after the last list entry,
                                 // each on the first machine of its list. These count toward
                                 // remaining work but get no due date in the loops below.
-                                IOperation nextOperation = firstNotScheduledOperation.OperationItem.GetNextOperation();
+                                IOperation nextOperation = currentOperation.OperationItem.GetNextOperation();
                                 while (nextOperation != null)
                                 {
                                     IMachine mac = nextOperation.MachineList.GetMachine(0);
@@ -1199,10 +1198,10 @@ namespace Dorlevel.Schedule
                         {                            
                             // This finds the list entry wrapping the operation just scheduled. The
                             // one after it, tmpIndex+1, is the operation checked next.
-                            Operation nextOperation = oprmi.Job.OperationList.FirstOrDefault(y => y.OperationItem == oprmi.Operation);
-                            if(nextOperation != null)
+                            Operation scheduledOperation = oprmi.Job.OperationList.FirstOrDefault(y => y.OperationItem == oprmi.Operation);
+                            if(scheduledOperation != null)
                                 {
-                                int tmpIndex = oprmi.Job.OperationList.IndexOf(nextOperation);
+                                int tmpIndex = oprmi.Job.OperationList.IndexOf(scheduledOperation);
                                 if (tmpIndex>-1 && tmpIndex+1<oprmi.Job.OperationList.Count)
                                 {
                                     Operation operation = oprmi.Job.OperationList[tmpIndex+1];
