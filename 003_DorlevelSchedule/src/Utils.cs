@@ -457,8 +457,8 @@ namespace Dorlevel.Schedule
                 if (product != null)
                 {
                     
-                double ga;
-                double sa;
+                double productionQuantity;
+                double unitRunTime;
                 switch (machine.Type)
                 {
                 case ScheduleDataModel.TMachineType.mtSubcontractor:
@@ -506,16 +506,16 @@ namespace Dorlevel.Schedule
                     }
                     else
                     {
-                        ga = ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
+                        productionQuantity = ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
 
-                        if (ga > 0)
+                        if (productionQuantity > 0)
                         {
                             // A finite subcontractor's ProductionQuantity is read as output per
                             // day: 86,400 s divided by it gives seconds per unit. Example: 200 per
                             // day gives 432 s, so 10 units take 4,320,000 ms.
-                            sa = 24 * 60 * 60 / ga;
+                            unitRunTime = 24 * 60 * 60 / productionQuantity;
 
-                            return Math.Round(Utils.ConvertTimeToMilliSecond(sa, TTimeUnit.tuSecond) * quantity);
+                            return Math.Round(Utils.ConvertTimeToMilliSecond(unitRunTime, TTimeUnit.tuSecond) * quantity);
                         }
                         else
                         {
@@ -533,12 +533,12 @@ namespace Dorlevel.Schedule
                     }
                 case ScheduleDataModel.TMachineType.mtOven:
                     {
-                        ga = ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
-                        if (ga > 0)
+                        productionQuantity = ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
+                        if (productionQuantity > 0)
                         {
                             // RunTime is charged per started batch: 250 units at 100 per batch
                             // take 3 runs.
-                            double ProductSequenceCount = Math.Ceiling(quantity / ga);
+                            double ProductSequenceCount = Math.Ceiling(quantity / productionQuantity);
 
                             return ConvertTimeToMilliSecond(machine.RunTime, machine.RunTimeUnit) * ProductSequenceCount;
                         }
@@ -552,17 +552,17 @@ namespace Dorlevel.Schedule
 				case ScheduleDataModel.TMachineType.mtMultipleProcessor: 
 						//Paralel makineleri
                     {
-                        ga = ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
-                        if (ga > 0)
+                        productionQuantity = ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
+                        if (productionQuantity > 0)
                         {
-                            // sa is RunTime per unit in RunTimeUnit. It is converted to ms,
-                            // multiplied by quantity and divided among the processors.
-                            sa = machine.RunTime / ga;
+                            // unitRunTime is RunTime per unit in RunTimeUnit. It is converted
+                            // to ms, multiplied by quantity and divided among the processors.
+                            unitRunTime = machine.RunTime / productionQuantity;
                             if (machine.ProcessorCount > 0)
                             {
                                 return
                                     Math.Round(
-                                        (Utils.ConvertTimeToMilliSecond(sa, machine.RunTimeUnit)*quantity) /
+                                        (Utils.ConvertTimeToMilliSecond(unitRunTime, machine.RunTimeUnit)*quantity) /
                                         machine.ProcessorCount);
                             }
                             else
@@ -579,11 +579,11 @@ namespace Dorlevel.Schedule
                     }
                 default:
                     {
-                        ga = ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
-                        if (ga > 0)
+                        productionQuantity = ConvertQuUnitToQuUnit1(product, machine.ProductionQuantity, machine.ProductionQuantityUnit);
+                        if (productionQuantity > 0)
                         {
-                            sa = machine.RunTime / ga;
-                            return Math.Round(Utils.ConvertTimeToMilliSecond(sa, machine.RunTimeUnit) * quantity);
+                            unitRunTime = machine.RunTime / productionQuantity;
+                            return Math.Round(Utils.ConvertTimeToMilliSecond(unitRunTime, machine.RunTimeUnit) * quantity);
                         }
                         else
                         {
