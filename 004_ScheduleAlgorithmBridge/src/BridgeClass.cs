@@ -80,12 +80,8 @@ namespace ScheduleAlgorithmBridge
         public bool IsAlgorithm(string SearchDirectory, string AlgorithmName)
         {
             string fullPath = GetFullPath(SearchDirectory, AlgorithmName);
-            bool result = false;
 
-            if (isTypeOfBaseSchedulealgorithm(fullPath))
-                result = true;
-
-            return result;
+            return isTypeOfBaseSchedulealgorithm(fullPath);
         }
 
         bool isTypeOfBaseSchedulealgorithm(string fullPath)
@@ -117,10 +113,10 @@ namespace ScheduleAlgorithmBridge
 
                 if (isTypeOfBaseSchedulealgorithm(uri.LocalPath))
                 {
-                    string varName = Uri.UnescapeDataString(uri.Segments[uri.Segments.Length - 1]);
+                    string algorithmName = Uri.UnescapeDataString(uri.Segments[uri.Segments.Length - 1]);
                     // The extension is dropped in any case, so "Foo.DLL" gives "Foo".
-                    varName = Path.GetFileNameWithoutExtension(varName);
-                    algorithmList.Add(varName);
+                    algorithmName = Path.GetFileNameWithoutExtension(algorithmName);
+                    algorithmList.Add(algorithmName);
                 }
             }
 
