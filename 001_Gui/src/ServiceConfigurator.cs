@@ -29,7 +29,7 @@ namespace Gui
                     MaxDepth = Int32.MaxValue,
                     MaxNameTableCharCount = Int32.MaxValue
                 };
-                binding.GetType().GetProperty("ReaderQuotas").SetValue(binding, quotas, null);
+                binding.ReaderQuotas = quotas;
 
                 EndpointAddress endpointAddress = new EndpointAddress(serviceUrl);
                 channelFactory = new ChannelFactory<ISsoServiceImpl>(binding,
@@ -89,7 +89,7 @@ namespace Gui
                     MaxDepth = Int32.MaxValue,
                     MaxNameTableCharCount = Int32.MaxValue
                 };
-                binding.GetType().GetProperty("ReaderQuotas").SetValue(binding, quotas, null);
+                binding.ReaderQuotas = quotas;
 
                 EndpointAddress endpointAddress = new EndpointAddress(serviceUrl);
                 channelFactory = new ChannelFactory<ISsoServiceAsyncImpl>(binding,

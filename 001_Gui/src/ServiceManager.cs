@@ -151,7 +151,7 @@ namespace Gui
                                  MaxDepth = Int32.MaxValue,
                                  MaxNameTableCharCount = Int32.MaxValue
                              };
-            netTcpBinding.GetType().GetProperty("ReaderQuotas").SetValue(netTcpBinding, quotas, null);
+            netTcpBinding.ReaderQuotas = quotas;
             return netTcpBinding;
         }
 
